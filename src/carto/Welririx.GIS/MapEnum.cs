@@ -1,0 +1,11 @@
+namespace Welririx.GIS
+{
+    public enum MapEnum
+    {
+        None,
+        Running,
+        Stopped,
+        Error,
+        Done
+    };
+}

@@ -1,0 +1,9 @@
+namespace Welririx.GIS
+{
+    public enum MapLayerType
+    {
+        None,
+        GIS,
+        Welririx
+    }
+}

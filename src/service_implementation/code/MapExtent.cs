@@ -1,0 +1,448 @@
+namespace Welririx.GIS
+{
+	using System;
+	using System.Xml;
+	using System.Text;
+	using System.IO;
+    using System.Collections.Generic;
+
+	/// <summary>
+    /// MapExtent Class. Used to represent an extent in the Map world coordinate system.
+	/// </summary>
+	public class MapExtent
+	{
+        /// <summary>
+        /// A MapPoint that represents the lower-left most corner of the (min,min->max,max) extent.
+        /// </summary>
+        public MapPoint Min
+        {
+            get
+            {
+                return (m_oMin);
+            }
+
+            set
+            {
+                m_oMin = value;
+            }
+        }
+
+        /// <summary>
+        /// A MapPoint that represents the upper-rightmost corner of the (min,min->max,max) extent.
+        /// </summary>
+        public MapPoint Max
+        {
+            get
+            {
+                return (m_oMax);
+            }
+
+            set
+            {
+                m_oMax = value;
+            }
+        }
+
+		private MapPoint m_oMin = new MapPoint();
+		private MapPoint m_oMax = new MapPoint();
+
+		/// <summary>
+		/// The MapExtent class Ctor.
+		/// </summary>
+		public MapExtent() { }
+
+		/// <summary>
+		/// The MapExtent class Ctor.
+		/// </summary>
+		/// <param name="p_oMinX">The minimum x-value.</param>
+		/// <param name="p_oMinY">The minimum y-value.</param>
+		/// <param name="p_oMaxX">The maximum x-value.</param>
+		/// <param name="p_oMaxY">The maximum y-value.</param>
+		public MapExtent(System.Object p_oMinX, System.Object p_oMinY, System.Object p_oMaxX , System.Object p_oMaxY)
+		{
+            Min.X = double.Parse(p_oMinX.ToString());
+            Min.Y = double.Parse(p_oMinY.ToString());
+            Max.X = double.Parse(p_oMaxX.ToString());
+            Max.Y = double.Parse(p_oMaxY.ToString());
+		}
+
+        /// <summary>
+        /// Has the extent been set with valid values? 
+        /// </summary>
+		public bool IsSet
+        {
+            get
+            {
+                bool bSet = (Min.X != 0 && Max.X != 0);
+
+                return (bSet);
+            }
+        }
+
+        /// <summary>
+        /// Is the extent valid (min < max)?
+        /// </summary>
+        public bool IsValid
+        {
+            get
+            {
+                bool bIsValid = false;
+
+                if( Min.X < Max.X && Min.Y < Max.Y )
+                {
+                    bIsValid = true;
+                }
+
+                return ( bIsValid );
+            }
+        }
+
+        /// <summary>
+        /// Initializes the extent so that p_oPoint is centered in the extent requested,
+        /// with p_iRadiusAroundMarker distance from the center point on the four sides of the extent.
+        /// If the point is null or not valid, this method does not initialize the extent.
+        /// </summary>
+        /// <param name="p_oPoint">MapPoint used to determine the center location.</param>
+        /// <param name="p_iRadiusAroundMarker">Radius distance in world coordinates used to create the extent.</param>
+        public void Initialize(MapPoint p_oPoint, double p_iRadiusAroundMarker)
+        {
+            if (p_oPoint != null && p_oPoint.IsValid)
+            {
+                Min.X = p_oPoint.X - p_iRadiusAroundMarker;
+                Min.Y = p_oPoint.Y - p_iRadiusAroundMarker;
+                Max.X = p_oPoint.X + p_iRadiusAroundMarker;
+                Max.Y = p_oPoint.Y + p_iRadiusAroundMarker;
+            }
+        }
+
+        /// <summary>
+        /// If the extent has been not been set, this method initializes it so that 
+        /// p_oPoint is centered in the extent requested, with p_iRadiusAroundMarker 
+        /// distance from the center point on the four sides of the extent.
+        /// </summary>
+        /// <param name="p_oPoint">MapPoint used to determine the center location.</param>
+        /// <param name="p_iRadiusAroundMarker">Radius distance in world coordinates used to create the extent.</param>
+        public void CheckIfSetAndInitialize ( MapPoint p_oPoint, double p_iRadiusAroundMarker )
+        {
+            if ( ! IsSet )
+            {
+                Initialize ( p_oPoint, p_iRadiusAroundMarker );
+            }
+        }
+
+        /// <summary>
+        /// Includes the extent of the list of MapPoint objects in the extent. The default extent of each MapPoint
+        /// is 500 and the extent of the list of points is 20.
+        /// </summary>
+        /// <param name="p_Points">The list of MapPoints to include in the extent calculation.</param>
+        public void IncludePoints(IList<MapPoint> p_Points)
+        {
+            IncludePoints(p_Points, 500, 20 );
+        }
+
+        /// <summary>
+        /// Gets a MapPoint representative of the center of the extent.
+        /// </summary>
+        /// <returns>A MapPoint representing the center of the extent.</returns>
+        public MapPoint GetCenter()
+        {
+            MapPoint oMapPoint = new MapPoint((Min.X + Max.X) / 2, (Min.Y + Max.Y) / 2);
+
+            return (oMapPoint);
+        }
+
+        /// <summary>
+        /// Includes the extent of the list of MapPoint objects in the extent.
+        /// </summary>
+        /// <param name="p_Points">The list of MapPoints to include in the extent calculation.</param>
+        /// <param name="p_iRadiusAroundMarker">The default extent of each MapPoint.</param>
+        /// <param name="p_iMarkerEdgeDistance">The extent of the list of points.</param>
+        public void IncludePoints(IList<MapPoint> p_Points, double p_iRadiusAroundMarker, double p_iMarkerEdgeDistance)
+        {
+            if (p_Points != null && p_Points.Count > 0)
+            {
+                // loop through and find first valid point ...
+                foreach (MapPoint p_Point in p_Points)
+                {
+                    if (p_Point != null && p_Point.IsValid)
+                    {
+                        CheckIfSetAndInitialize(p_Point, p_iRadiusAroundMarker);
+                        break;
+                    }
+                }
+
+                foreach (MapPoint p_Point in p_Points)
+                {
+                    if (p_Point != null && p_Point.IsValid)
+                    {
+                        if (p_Point.X < Min.X)
+                        {
+                            Min.X = p_Point.X - p_iMarkerEdgeDistance;
+                        }
+
+                        if (p_Point.Y < Min.Y)
+                        {
+                            Min.Y = p_Point.Y - p_iMarkerEdgeDistance;
+                        }
+
+                        if (p_Point.X > Max.X)
+                        {
+                            Max.X = p_Point.X + p_iMarkerEdgeDistance;
+                        }
+
+                        if (p_Point.Y > Max.Y)
+                        {
+                            Max.Y = p_Point.Y + p_iMarkerEdgeDistance;
+                        }
+                    }
+                }
+            }
+        }
+		
+	/// <summary>
+	/// Returns the maximum (of width or of height).
+	/// </summary>
+	/// <returns></returns>
+	public double GetMaxOfWidthHeight()
+	{
+		double dMax = 0;
+						
+		double dWidth = this.Max.X - Min.X;				
+		double dHeight = this.Max.Y - this.Min.Y;		
+
+		dMax = (dWidth > dHeight) ? dWidth : dHeight;					
+
+		return (dMax);
+	}
+
+/// <summary>
+	/// Gets the tile size in world coordinates for the zoom level provided.
+	/// </summary>
+	/// <param name="p_iZoomLevel">The zoom level to calculate the tile size for.</param>
+	/// <returns></returns>
+	public double GetTileSize(int p_iZoomLevel)
+	{
+		double dSize = 0;
+
+		try
+		{			
+			double dLongestAxis = this.GetMaxOfWidthHeight();
+
+			int iPower = (int)Math.Pow(2, p_iZoomLevel);
+
+			dSize = (dLongestAxis / iPower);
+		}
+		catch(Exception p_oException)
+		{
+			MapUtils.ThrowException("Exception in GetTileSize ", p_oException);
+		}
+
+		return (dSize);
+	}
+	/// <summary>
+	/// Returns the image extent for the image at the row,col percentages.
+	/// </summary>
+	/// <param name="p_iZoomLevel">The zoom level.</param>
+	/// <param name="p_iRow">The row percentile (not pixel).</param>
+	/// <param name="p_iCol">The col percentile (not pixel).</param>
+	/// <returns></returns>
+	public MapExtent GetTileImageExtent(int p_iZoomLevel, int p_iRow, int p_iCol)
+	{
+		MapExtent oExtent = new MapExtent();
+
+		double dSize = GetTileSize(p_iZoomLevel);
+
+		oExtent.Min.X = Min.X + (p_iCol * dSize);
+        oExtent.Max.Y = Max.Y - (p_iRow * dSize);
+        oExtent.Max.X = oExtent.Min.X + dSize;
+        oExtent.Min.Y = oExtent.Max.Y - dSize;
+
+		return (oExtent);
+	}
+	/// <summary>
+	/// Returns true if the given source extent intersects with this extent.
+    /// Must check against all points of an extent - source extents may only contact this extent
+    /// as just lines or a point, or could be fully contained...
+	/// </summary>
+	/// <param name="p_oTargetExtent">The possible intersecting extent.</param>
+	/// <returns></returns>
+	public bool Intersects(MapExtent p_oTargetExtent)
+	{
+		bool bReturn = false;
+		
+	    if (!bReturn)
+        {
+            bReturn = this.Contains(p_oTargetExtent.Min);
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = this.Contains(new MapPoint(p_oTargetExtent.Min.X, p_oTargetExtent.Max.Y));
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = this.Contains(p_oTargetExtent.Max);
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = this.Contains(new MapPoint(p_oTargetExtent.Max.X, p_oTargetExtent.Min.Y));
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = p_oTargetExtent.Contains(this.Min);
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = p_oTargetExtent.Contains(new MapPoint(this.Min.X, this.Max.Y));
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = p_oTargetExtent.Contains(this.Max);
+        }
+
+	    if (!bReturn)
+        {
+            bReturn = p_oTargetExtent.Contains(new MapPoint(this.Max.X, this.Min.Y));
+        }
+
+		if (!bReturn)
+		{
+			bReturn = this.Contains(p_oTargetExtent);
+		}
+		
+		if ( ! bReturn )
+		{
+			bReturn = p_oTargetExtent.Contains(this);
+		}
+		
+		return (bReturn);
+	}
+	/// <summary>
+	/// Returns true if a destination extent contains a source point.
+	/// </summary>
+	/// <param name="p_oPoint">The source point.</param>
+	/// <returns></returns>
+	public bool Contains(MapPoint p_oPoint)
+	{
+		bool bContains = false;       
+        
+		bContains = (p_oPoint.X >= Min.X && p_oPoint.X <= Max.X && 
+            p_oPoint.Y >= Min.Y && p_oPoint.Y <= Max.Y);
+       
+        return(bContains);
+	}
+	/// <summary>
+	/// Returns true if a destination extent contains another extent.
+	/// </summary>
+	/// <param name="p_oTargetExtent"></param>
+	/// <returns></returns>
+    public bool Contains(MapExtent p_oTargetExtent)
+	{
+		bool bContains = false;
+
+        bContains = ( p_oTargetExtent.Min.X >= Min.X && p_oTargetExtent.Max.X <= Max.X &&
+            p_oTargetExtent.Min.Y >= Min.Y && p_oTargetExtent.Max.Y <= Max.Y );	
+        
+		return (bContains);
+	}
+	/// <summary>
+	/// Returns a copy of this extent made square by growing the shorter axis to the length
+	/// of the longer axis (the height grows downwards from the max y, the width grows to the
+	/// right from the min x).
+	/// </summary>
+	/// <returns></returns>
+	public MapExtent GetEqualAspectRatioExtent()
+    {
+    
+        MapExtent p_oSourceExtent = new MapExtent(Min.X, Min.Y, Max.X,Max.Y);
+
+        double dWidth = p_oSourceExtent.Max.X - p_oSourceExtent.Min.X;
+        double dHeight = p_oSourceExtent.Max.Y - p_oSourceExtent.Min.Y;
+
+        // equalize the extent's min-max x-width with the min-max y-height.
+        // we do this because we want the extent to be able to equally divide itself
+        // in half, then again in half (a quad-tree) for each zoom level.  
+        // Because this extent is a square once the width and the height match,
+        // the extent geometry's center-point becomes a center point of a 4 quadrant tree.
+        if (dWidth > dHeight)
+            p_oSourceExtent.Min.Y = p_oSourceExtent.Max.Y - dWidth;
+        else
+            if (dHeight > dWidth)
+            {
+                p_oSourceExtent.Max.X = p_oSourceExtent.Min.X + dHeight;
+            }
+			
+        return(p_oSourceExtent);
+	}
+	/// <summary>
+	/// Reads an extent from an XMl string.
+	/// </summary>
+	/// <param name="p_sXML">The XML string to read from.</param>
+	public void FromXML(string p_sXML)
+	{
+		string p_strXPath = "MapExtent.FromXML";
+
+		try 
+		{			
+			XmlDocument oXDoc = new XmlDocument();
+			oXDoc.XmlResolver = null;
+			oXDoc.LoadXml(p_sXML);
+
+			Min.X = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "minx", true, 0);
+			Min.Y = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "miny", true, 0);
+			Max.X = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "maxx", true, 0);
+			Max.Y = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "maxy", true, 0);
+		}
+		catch(Exception p_oException)
+		{
+			MapUtils.ThrowException("Exception in " + p_strXPath, p_oException);
+		}
+	}
+	/// <summary>
+	/// Returns an XML serialization of an extent.
+	/// </summary>
+	/// <param name="p_sElementName">The element name to use for the XML serialization.</param>
+	/// <returns></returns>
+	public string ToXML(string p_sElementName)
+	{
+		string strXML = "";
+
+		try
+		{
+			StringBuilder oStringBuilder = new StringBuilder();
+			StringWriter oStringWriter = new StringWriter(oStringBuilder);
+			XmlTextWriter oXMLWriter = new XmlTextWriter(oStringWriter);
+
+			oXMLWriter.WriteStartElement(p_sElementName);
+
+			oXMLWriter.WriteAttributeString("minx", Min.X.ToString());
+			oXMLWriter.WriteAttributeString("miny", Min.Y.ToString());
+			oXMLWriter.WriteAttributeString("maxx", Max.X.ToString());
+			oXMLWriter.WriteAttributeString("maxy", Max.Y.ToString());
+
+			oXMLWriter.WriteEndElement();
+
+			strXML = oStringBuilder.ToString();
+		}
+		catch(Exception p_oException)
+		{
+			MapUtils.ThrowException("Exception in MapExtent.ToXML", p_oException);
+		}
+
+		return (strXML);
+	}
+    /// <summary>
+    /// Returns an XML serialization of the extent.
+    /// </summary>
+    /// <returns></returns>
+    public string ToXML()
+    {
+        return (ToXML("EXTENT"));
+    }
+	}
+}
