@@ -15,7 +15,7 @@ namespace Welririx.GIS
     /// </remarks>
     [Serializable]
     [TypeConverter(typeof(MapStateConverter))]
-    public class MapState
+    public partial class MapState
     {
         #region Configurable Environment State Variables
 

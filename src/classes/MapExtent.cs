@@ -7,12 +7,8 @@ using System.Xml;
 
 namespace Welririx.GIS
 {
-	public class MapPoint
+	public partial class MapPoint
 	{
-		public MapPoint()
-		{
-		}
-
 		public MapPoint(double X, double Y, string SpatialRef)
 		{
 			this.X = X;
@@ -20,37 +16,10 @@ namespace Welririx.GIS
 			this.SpatialRef = SpatialRef;
 		}
 
-		public MapPoint(double X, double Y)
-		{
-			this.X = X;
-			this.Y = Y;
-			this.SpatialRef = null;
-		}
-
-		public double X
-		{
-			get;
-			set;
-		}
-
-		public double Y
-		{
-			get;
-			set;
-		}
-
 		public string SpatialRef
 		{
 			get;
 			set;
-		}
-
-		public bool IsValid
-		{
-			get
-			{
-				return (this.X != 0.0d || this.Y != 0.0d);
-			}
 		}
 
 		/// <summary>
@@ -163,7 +132,7 @@ namespace Welririx.GIS
 		}    
 	}
 
-	public class MapExtent
+	public partial class MapExtent
 	{
 		public MapExtent()
 		{}
@@ -244,8 +213,8 @@ namespace Welririx.GIS
 				xmlDoc.LoadXml(p_sXML);		
 
 				XmlNode xnCurrent = xmlDoc.DocumentElement;
-				XmlNode xMin = XmlUtils.GetNode(xnCurrent, "Minima", null);
-				XmlNode xMax = XmlUtils.GetNode(xnCurrent, "Maxima", null);
+				XmlNode xMin = XmlUtils.GetNode(xnCurrent, sMethodName, "Minima", false);
+				XmlNode xMax = XmlUtils.GetNode(xnCurrent, sMethodName, "Maxima", false);
 				if (xMin == null)
 					xMin = xmlDoc.DocumentElement.SelectSingleNode("POINT[1]");
 				if (xMax == null)
@@ -289,8 +258,8 @@ namespace Welririx.GIS
 			double diffY = maxY - minY;
 			
 			//calculate the distance to each boundary based on the percentZoom.
-			double offSetX = ((diffX * (percentZoom/100))/100);
-			double offSetY = ((diffY * (percentZoom/100))/100);
+			double offSetX = ((diffX * (percentZoom/100d))/100);
+			double offSetY = ((diffY * (percentZoom/100d))/100);
 
 			MapExtent newExtent = new MapExtent((minX - offSetX),(minY - offSetY),(maxX + offSetX),(maxY + offSetY));
 
@@ -319,8 +288,8 @@ namespace Welririx.GIS
 			double diffY = maxY - minY;
 			
 			//calculate the distance to each boundary based on the percentZoom.
-			double offSetX = ((diffX * (percentZoom/100))/100);
-			double offSetY = ((diffY * (percentZoom/100))/100);
+			double offSetX = ((diffX * (percentZoom/100d))/100);
+			double offSetY = ((diffY * (percentZoom/100d))/100);
 
 			MapExtent newExtent = new MapExtent((minX + offSetX),(minY + offSetY),(maxX - offSetX),(maxY - offSetY));
 
@@ -351,8 +320,8 @@ namespace Welririx.GIS
 			double diffY = maxY - minY;
 			
 			//calculate the distance to each boundary based on the percentZoom.
-			double offSetX = ((diffX * (percentZoom/100))/100);
-			double offSetY = ((diffY * (percentZoom/100))/100);
+			double offSetX = ((diffX * (percentZoom/100d))/100);
+			double offSetY = ((diffY * (percentZoom/100d))/100);
 
 			MapExtent newExtent = new MapExtent((minX + offSetX),(minY + offSetY),(maxX - offSetX),(maxY - offSetY));
 			return newExtent;
@@ -408,7 +377,7 @@ namespace Welririx.GIS
 				if (this.IsScaleOK)
 					xw.WriteAttributeString("scaleok", this.IsScaleOK ? "1" : "0");
 				if (this.IsLevelOK)
-					xw.WriteAttributeString("leveok", this.IsLevelOK ? "1" : "0");
+					xw.WriteAttributeString("levelok", this.IsLevelOK ? "1" : "0");
 				xw.WriteEndElement();
 		
 				r_sXML = strBuilder.ToString();

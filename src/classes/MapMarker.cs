@@ -183,6 +183,7 @@ namespace Welririx.GIS
 				this.SelectionOrder = Welririx.GIS.XmlUtils.ExtractAttributeValueAsInt(xnCurrent, sMethodName, null, "selectionorder");
 				this.ShowInGrid = Welririx.GIS.XmlUtils.ExtractAttributeValueAsBool(xnCurrent, sMethodName, null, "showingrid", "1");
 				this.HideWithLayer = Welririx.GIS.XmlUtils.ExtractAttributeValueAsBool(xnCurrent, sMethodName, null, "withlayer", "1");
+				this.Tag = Welririx.GIS.XmlUtils.ExtractAttributeValueAsString(xnCurrent, sMethodName, null, "tag", false, null);
 
 				XmlNode xnPoints = XmlUtils.GetNode(xnCurrent, sMethodName, "POINTS", false);
 				if (xnPoints != null)

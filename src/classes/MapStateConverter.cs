@@ -111,7 +111,7 @@ namespace Welririx.GIS
 					XmlNode xnSelGroup = xmlDoc.DocumentElement.SelectSingleNode("SELGROUP");
 					if (xnSelGroup != null)
 					{
-						objState.SelectedGroup = xnSelGroup.InnerText;
+						objState.SelectedGroup = XmlUtils.XmlUnEscapeString(xnSelGroup.InnerText);
 					}
 				
 				}

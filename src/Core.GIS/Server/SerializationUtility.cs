@@ -18,7 +18,7 @@ namespace Welririx.GIS
 			TextWriter tw = null;
 			try
 			{
-				string folderPath = filePath.Substring(0, filePath.LastIndexOf(@"\"));
+				string folderPath = Path.GetDirectoryName(filePath);
 				if (!Directory.Exists(folderPath))
 				{
 					Directory.CreateDirectory(folderPath);

@@ -14,6 +14,7 @@ namespace Welririx.GIS
         NONE,
         NewGISVersion,
         NewIPSVersion,
-        NoGISCurrentVer
+        NoGISCurrentVer,
+        AttributeDifference
     };
 }

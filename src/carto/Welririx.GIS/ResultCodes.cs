@@ -103,7 +103,8 @@ namespace Welririx.GIS
         general,
         geometry,
         link,
-        fid
+        fid,
+        none
     }
 
     // Welririx Table
@@ -119,7 +120,8 @@ namespace Welririx.GIS
         Icon,
         Main,
         Overview,
-        Overlay
+        Overlay,
+        file
     }
 
     public struct MapResultCodes

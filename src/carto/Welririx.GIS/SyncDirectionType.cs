@@ -13,6 +13,7 @@ namespace Welririx.GIS
     {
         FromGIS = 0,
         FromWelririx = 1,
-        INVALIDDIRECTION = 2
+        INVALIDDIRECTION = 2,
+        ApplyAndSync = 3
     }
 }

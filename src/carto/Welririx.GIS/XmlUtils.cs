@@ -483,6 +483,19 @@ namespace Welririx.GIS
         }
 
         /// <summary>
+        /// Returns True If The Extracted Attribute Is "1", False If It Is Missing Or Anything Else
+        /// </summary>
+        /// <param name="ParentNode">Parent node</param>
+        /// <param name="Source">Source of XML</param>
+        /// <param name="XPath">XPath to required XML node</param>
+        /// <param name="Attribute">Name of the required attribute</param>
+        /// <returns>True or False based on whether extracted value is "1"</returns>
+        public static bool ExtractAttributeValueAsBool(XmlNode ParentNode, string Source, string XPath, string Attribute)
+        {
+            return ExtractAttributeValueAsBool(ParentNode, Source, XPath, Attribute, "1");
+        }
+
+        /// <summary>
         /// Returns String Value Of Extracted Attribute If It Equals TrueString
         /// </summary>
         /// <param name="ParentNode">Parent node</param>

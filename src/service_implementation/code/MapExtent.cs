@@ -9,7 +9,7 @@ namespace Welririx.GIS
 	/// <summary>
     /// MapExtent Class. Used to represent an extent in the Map world coordinate system.
 	/// </summary>
-	public class MapExtent
+	public partial class MapExtent
 	{
         /// <summary>
         /// A MapPoint that represents the lower-left most corner of the (min,min->max,max) extent.
@@ -18,12 +18,12 @@ namespace Welririx.GIS
         {
             get
             {
-                return (m_oMin);
+                return (Minima);
             }
 
             set
             {
-                m_oMin = value;
+                Minima = value;
             }
         }
 
@@ -34,37 +34,14 @@ namespace Welririx.GIS
         {
             get
             {
-                return (m_oMax);
+                return (Maxima);
             }
 
             set
             {
-                m_oMax = value;
+                Maxima = value;
             }
         }
-
-		private MapPoint m_oMin = new MapPoint();
-		private MapPoint m_oMax = new MapPoint();
-
-		/// <summary>
-		/// The MapExtent class Ctor.
-		/// </summary>
-		public MapExtent() { }
-
-		/// <summary>
-		/// The MapExtent class Ctor.
-		/// </summary>
-		/// <param name="p_oMinX">The minimum x-value.</param>
-		/// <param name="p_oMinY">The minimum y-value.</param>
-		/// <param name="p_oMaxX">The maximum x-value.</param>
-		/// <param name="p_oMaxY">The maximum y-value.</param>
-		public MapExtent(System.Object p_oMinX, System.Object p_oMinY, System.Object p_oMaxX , System.Object p_oMaxY)
-		{
-            Min.X = double.Parse(p_oMinX.ToString());
-            Min.Y = double.Parse(p_oMinY.ToString());
-            Max.X = double.Parse(p_oMaxX.ToString());
-            Max.Y = double.Parse(p_oMaxY.ToString());
-		}
 
         /// <summary>
         /// Has the extent been set with valid values? 
@@ -379,70 +356,5 @@ namespace Welririx.GIS
 			
         return(p_oSourceExtent);
 	}
-	/// <summary>
-	/// Reads an extent from an XMl string.
-	/// </summary>
-	/// <param name="p_sXML">The XML string to read from.</param>
-	public void FromXML(string p_sXML)
-	{
-		string p_strXPath = "MapExtent.FromXML";
-
-		try 
-		{			
-			XmlDocument oXDoc = new XmlDocument();
-			oXDoc.XmlResolver = null;
-			oXDoc.LoadXml(p_sXML);
-
-			Min.X = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "minx", true, 0);
-			Min.Y = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "miny", true, 0);
-			Max.X = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "maxx", true, 0);
-			Max.Y = XmlUtils.ExtractAttributeValueAsDouble(oXDoc.DocumentElement, p_strXPath, null, "maxy", true, 0);
-		}
-		catch(Exception p_oException)
-		{
-			MapUtils.ThrowException("Exception in " + p_strXPath, p_oException);
-		}
-	}
-	/// <summary>
-	/// Returns an XML serialization of an extent.
-	/// </summary>
-	/// <param name="p_sElementName">The element name to use for the XML serialization.</param>
-	/// <returns></returns>
-	public string ToXML(string p_sElementName)
-	{
-		string strXML = "";
-
-		try
-		{
-			StringBuilder oStringBuilder = new StringBuilder();
-			StringWriter oStringWriter = new StringWriter(oStringBuilder);
-			XmlTextWriter oXMLWriter = new XmlTextWriter(oStringWriter);
-
-			oXMLWriter.WriteStartElement(p_sElementName);
-
-			oXMLWriter.WriteAttributeString("minx", Min.X.ToString());
-			oXMLWriter.WriteAttributeString("miny", Min.Y.ToString());
-			oXMLWriter.WriteAttributeString("maxx", Max.X.ToString());
-			oXMLWriter.WriteAttributeString("maxy", Max.Y.ToString());
-
-			oXMLWriter.WriteEndElement();
-
-			strXML = oStringBuilder.ToString();
-		}
-		catch(Exception p_oException)
-		{
-			MapUtils.ThrowException("Exception in MapExtent.ToXML", p_oException);
-		}
-
-		return (strXML);
-	}
-    /// <summary>
-    /// Returns an XML serialization of the extent.
-    /// </summary>
-    /// <returns></returns>
-    public string ToXML()
-    {
-        return (ToXML("EXTENT"));
-    }
 	}
 }

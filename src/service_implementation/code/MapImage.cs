@@ -105,7 +105,7 @@ namespace Welririx.GIS
                 File = XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "file");
                 Width = XmlUtils.ExtractAttributeValueAsInt(oNode, strXPath, null, "width");
                 Height = XmlUtils.ExtractAttributeValueAsInt(oNode, strXPath, null, "height");
-                Label = XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "label");
+                Label = XmlUtils.XmlUnEscapeString(XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "label"));
 			}
 			catch (System.Exception p_oException)
 			{

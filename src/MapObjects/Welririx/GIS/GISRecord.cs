@@ -379,7 +379,7 @@ namespace Welririx.GIS
 						result += tempUpdater.SetProperty(schemaColumn.CommonID, ConvertToColumnType(field.Value, schemaColumn.DbType));
 						break;
 					case GISFieldType.DateTime:
-						if (Utilities.IsEmptyValue(field.Value) || field.Value == null)
+						if (field.Value == null || Utilities.IsEmptyValue(field.Value))
 							result += tempUpdater.SetProperty(schemaColumn.CommonID, NullDefault.DateTimeDefault);
 						else
 							result += tempUpdater.SetProperty(schemaColumn.CommonID, Convert.ToDateTime(field.Value));
