@@ -129,10 +129,7 @@ namespace Welririx.Core
         public static T NewComponent<T>(IAccessUser user)
         {
             string moniker = typeof(T).Namespace + "." + typeof(T).Name.Substring(1);
-            Type type = typeof(ServerApplication).Assembly.GetType(moniker);
-            if (type == null)
-                return (T)NewComponent(moniker, user);
-            object instance = Activator.CreateInstance(type, true);
+            object instance = Activator.CreateInstance(typeof(ServerApplication).Assembly.GetType(moniker), true);
             ((IAttachable)instance).Attach(GetTable(moniker), user);
             return (T)instance;
         }
