@@ -128,7 +128,7 @@ namespace Welririx.Core.Business
             if (row == null)
             {
                 m_bLoaded = false;
-                return new Result(true);
+                return new Result(0, ResultSeverity.Success, "", true);
             }
             Reset(row);
             return Result.Success;

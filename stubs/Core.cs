@@ -38,12 +38,7 @@ namespace Welririx.Core
             m_sMessage = exception == null ? message : message + " " + exception.Message;
         }
 
-        internal Result(bool noDataFound) : this()
-        {
-            m_bNoDataFound = noDataFound;
-        }
-
-        private Result(int code, ResultSeverity severity, string message, bool noDataFound) : this(code, severity, message)
+        internal Result(int code, ResultSeverity severity, string message, bool noDataFound) : this(code, severity, message)
         {
             m_bNoDataFound = noDataFound;
         }
