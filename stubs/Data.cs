@@ -34,8 +34,10 @@ namespace Welririx.Core.Data
                 switch (DbType)
                 {
                     case DbType.Int16: case DbType.Int32: case DbType.Int64: case DbType.Byte:
-                    case DbType.UInt32: case DbType.UInt64: case DbType.Decimal: case DbType.Double: case DbType.Single:
+                    case DbType.UInt32: case DbType.UInt64:
                         return 0;
+                    case DbType.Decimal: case DbType.Double: case DbType.Single:
+                        return 0d;
                     case DbType.Date: case DbType.DateTime:
                         return NullDefault.DateTimeDefault;
                     default:

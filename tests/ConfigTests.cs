@@ -27,6 +27,7 @@ namespace Welririx.GIS.Tests
 			Assert.True(File.Exists(Path.Combine(AppFolder, "config", "GIS", "fieldmap.xml")));
 			Assert.True(oMap.Save(NewCatalog("Water", "wMain", 21, "COMPWMN")).IsSuccess);
 			Assert.True(oMap.Save(NewCatalog("Sewer", "sMain", 31, "COMPSMN")).IsSuccess);
+			Assert.True(oMap.Save(oMap.GetCatalog("Water")).IsSuccess);
 
 			FieldMap oRead = new FieldMap();
 			Assert.True(oRead.Init(out bExist).IsSuccess);

@@ -65,8 +65,9 @@ namespace Welririx.GIS.Tests
 			SchemaTable oHydrants = Register("COMPHYD", Hydrant, new[] { "UNITID" },
 				new SchemaColumn("COMPKEY", "CompKey", DbType.Int32), new SchemaColumn("UNITID", "UnitID", DbType.String),
 				new SchemaColumn("DIAMETER", "Diameter", DbType.Double), new SchemaColumn("OWNER", "Owner", DbType.Int32, "AssetManagement.Owner"),
-				new SchemaColumn("CONDITION", "Condition", DbType.String, null, typeof(Condition)), new SchemaColumn("NOTES", null, DbType.String));
-			oHydrants.Rows.Add(Row("COMPKEY", 1, "UNITID", "H-1", "DIAMETER", 6d, "CONDITION", "G", "NOTES", "old"));
+				new SchemaColumn("CONDITION", "Condition", DbType.String, null, typeof(Condition)), new SchemaColumn("NOTES", null, DbType.String),
+				new SchemaColumn("INSTDATE", "InstallDate", DbType.DateTime));
+			oHydrants.Rows.Add(Row("COMPKEY", 1, "UNITID", "H-1", "DIAMETER", 6d, "CONDITION", "G", "NOTES", "old", "INSTDATE", new DateTime(2010, 4, 1)));
 			return oHydrants;
 		}
 
@@ -79,6 +80,7 @@ namespace Welririx.GIS.Tests
 			oRecord.FieldCol.Add(Field("DIAMETER", "8", GISFieldType.Int32));
 			oRecord.FieldCol.Add(Field("OWNER.NAME", "Smith", GISFieldType.Int32));
 			oRecord.FieldCol.Add(Field("CONDITION", "P"));
+			oRecord.FieldCol.Add(Field("INSTDATE", null, GISFieldType.DateTime));
 			oRecord.FieldCol.Add(Field("FLOWRATE", "1500", 8, Extra));
 			oRecord.FieldCol.Add(new GISField("NOTES", "from GIS") { SyncDirection = SyncDirectionType.FromGIS });
 			IComponent oHydrant = Load(Hydrant, 1);
@@ -92,6 +94,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("Smith", ((IComponentCode)oRead.GetProperty("Owner")).Code);
 			Assert.Equal(Condition.Poor, oRead.GetProperty("Condition"));
 			Assert.Equal("old", oRead.GetDataValue("NOTES"));
+			Assert.Equal(NullDefault.DateTimeDefault, oRead.GetDataValue("INSTDATE"));
 			Assert.Equal("H-1A", Load("Welririx.AssetManagement.Asset", 1).GetDataValue("UNITID"));
 			Assert.Equal("OWNER", oRecord.FindField("OWNER").Name);
 			IEnhancedComponent oExtra;
@@ -132,7 +135,7 @@ namespace Welririx.GIS.Tests
 			SchemaTable oTable = Register("ADDRESS", "Welririx.Property.USAddress", new[] { "ADDRKEY" },
 				new SchemaColumn("ADDRKEY", "AddrKey", DbType.Int32), new SchemaColumn("ADDRTYPE", "Type", DbType.String, null, typeof(AddressType)),
 				new SchemaColumn("STREETNAME", "StreetName", DbType.String), new SchemaColumn("ST2NAME", "Street2Name", DbType.String),
-				new SchemaColumn("ST3NAME", "Street3Name", DbType.String));
+				new SchemaColumn("ST3NAME", "Street3Name", DbType.String), new SchemaColumn("GPSX", "GPSXCoordinate", DbType.Double));
 			oTable.Rows.Add(Row("ADDRKEY", 1, "ADDRTYPE", "B", "STREETNAME", "Main", "ST2NAME", "First", "ST3NAME", "Second"));
 			oTable.Rows.Add(Row("ADDRKEY", 2, "ADDRTYPE", "B", "STREETNAME", "Main", "ST2NAME", "First", "ST3NAME", ""));
 			oTable.Rows.Add(Row("ADDRKEY", 3, "ADDRTYPE", "A", "STREETNAME", "Main"));
@@ -153,6 +156,9 @@ namespace Welririx.GIS.Tests
 			Assert.False(oResult.IsSuccess);
 			Assert.Equal("Required field validation failed on field: Street3Name", oResult.ToString());
 			Assert.True(oMap.ValidateRequiredFields((IAddress)Load("Welririx.Property.USAddress", 3)).IsSuccess);
+			oMap.X.GISField = "X";
+			oMap.X.RequireAddress = true;
+			Assert.Equal("Required field validation failed on field: GPSXCoordinate", oMap.ValidateRequiredFields((IAddress)Load("Welririx.Property.USAddress", 3)).ToString());
 
 			Assert.Equal("ST2NAME", oMap.StreetName2.GetWelririxDBColumn());
 			Assert.Equal("", oMap.City.GetWelririxDBColumn());

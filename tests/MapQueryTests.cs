@@ -13,7 +13,7 @@ namespace Welririx.GIS.Tests
 			MapQuery oQuery = new MapQuery { QueryType = MapQueryType.buffer, BufferDistance = 25, MaxFeatureCount = 50, WhereClause = "A > 1 & B < 2" };
 			oQuery.FeatureDataset = new MapDataset { Name = "Hydrants", Alias = "H", FeatureType = MapFeatureType.point };
 			oQuery.BufferSource = new MapDataset { Name = "Mains", Alias = "M", FeatureType = MapFeatureType.linear };
-			oQuery.FeatureFilters.Add(new MapField("STATUS", "A&B"));
+			oQuery.FeatureFilters.Add(new MapField("STATUS", "A&B\n\r\n&lt;"));
 			oQuery.GetFields.AddRange(new[] { "COMPKEY", "UNITID" });
 			oQuery.ExcludeFields.Add("SHAPE");
 			oQuery.Extent = new MapExtent(1, 2, 3, 4);
@@ -31,7 +31,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("A > 1 & B < 2", oRead.WhereClause);
 			Assert.Equal("Hydrants", oRead.FeatureDataset.Name);
 			Assert.Equal(MapFeatureType.linear, oRead.BufferSource.FeatureType);
-			Assert.Equal("A&B", oRead.FeatureFilters.Single().FieldValue);
+			Assert.Equal("A&B\n\r\n&lt;", oRead.FeatureFilters.Single().FieldValue);
 			Assert.Equal(new[] { "COMPKEY", "UNITID" }, oRead.GetFields);
 			Assert.Equal(new[] { "SHAPE" }, oRead.ExcludeFields);
 			Assert.Equal(4, oRead.Extent.Max.Y);
@@ -57,7 +57,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("o.png", oReadParams.Images.Single().File);
 
 			MapConfigHelp oHelp = new MapConfigHelp { FullExtent = new MapExtent(0, 0, 10, 20), OtherInfo = "<INFO/>" };
-			MapConfigHelp.MapConfigHelpDataset oDataset = new MapConfigHelp.MapConfigHelpDataset { Name = "Hydrants", FeatureType = MapFeatureType.point, FeatureID = "FID" };
+			MapConfigHelp.MapConfigHelpDataset oDataset = new MapConfigHelp.MapConfigHelpDataset { Name = "Hydrants", FeatureType = MapFeatureType.point, FeatureID = "FID", WfsFeatureTypeName = "wfs:HYD", WmsLayerName = "3" };
 			oDataset.AllFields.AddRange(new[] { "Z", "A" });
 			oHelp.Datasets.Add(oDataset);
 			MapConfigHelp oReadHelp = new MapConfigHelp();
@@ -65,6 +65,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal(20, oReadHelp.FullExtent.Max.Y);
 			Assert.Equal(new[] { "A", "Z" }, oReadHelp.GetDataset("HYDRANTS").AllFields);
 			Assert.Equal("FID", oReadHelp.GetDataset("hydrants").FeatureID);
+			Assert.Equal(new[] { "wfs:HYD", "3" }, new[] { oReadHelp.Datasets[0].WfsFeatureTypeName, oReadHelp.Datasets[0].WmsLayerName });
 			Assert.Equal("", oReadHelp.GetDataset("none").Name);
 			Assert.Equal("<INFO />", oReadHelp.OtherInfo);
 		}

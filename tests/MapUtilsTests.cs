@@ -82,7 +82,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal(new object[] { 200, MapResultSeverity.Error, "Error in Load. no layer" }, new object[] { oResult.Code, oResult.Severity, oResult.Description });
 			Exception oException = new Exception("boom");
 			Assert.Equal("Failed in Load. Message: " + oException, MapUtils.GetExceptionString("Failed ", "Load", oException));
-			Assert.Contains("boom", MapUtils.GetErrorResult("Load", oException).Description);
+			Assert.Equal("Error in Load. Message: " + oException, MapUtils.GetErrorResult("Load", oException).Description);
 		}
 
 		[Fact]

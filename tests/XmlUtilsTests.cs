@@ -58,9 +58,9 @@ namespace Welririx.GIS.Tests
 			Assert.Null(XmlUtils.FindSubNode(oRoot.FirstChild, "FIELD", "id", "c"));
 			Assert.Equal("LAYER/FIELD", XmlUtils.GetXPathForNode(oRoot.FirstChild.LastChild));
 
-			const string sText = "a < b & \"c\" > 'd'\n";
+			const string sText = "a < b & \"c\" > 'd'\n\r\n&lt;";
 			string sEscaped = XmlUtils.XmlEscapeString(sText);
-			Assert.Equal("a &lt; b &amp; &quot;c&quot; &gt; &apos;d&apos;&#xd;", sEscaped);
+			Assert.Equal("a &lt; b &amp; &quot;c&quot; &gt; &apos;d&apos;&#xa;&#xd;&#xa;&amp;lt;", sEscaped);
 			Assert.Equal(sText, XmlUtils.XmlUnEscapeString(sEscaped));
 			Assert.Null(XmlUtils.XmlEscapeString(null));
 			Assert.Equal(12, XmlUtils.TryIntParse("12", "s"));
@@ -75,6 +75,7 @@ namespace Welririx.GIS.Tests
 			Assert.True(XmlUtils.GetAttributeValueAsBool(oReader, "on", null, "y"));
 			Assert.True(XmlUtils.GetAttributeValueAsBool(oReader, "none", true, null));
 			Assert.Equal("t", XmlUtils.GetAttributeValueAsString(oReader, "s", null));
+			Assert.Equal("def", XmlUtils.GetAttributeValueAsString(oReader, "none", "def"));
 			Assert.Throws<Exception>(() => XmlUtils.GetAttributeValueAsDouble(oReader, "none", null));
 			Assert.Throws<Exception>(() => XmlUtils.GetAttributeValueAsBool(oReader, "s", null, null));
 			oReader.Read();

@@ -22,7 +22,7 @@ namespace Welririx.GIS
 
 		public static MapResult GetErrorResult(string p_sMethod, Exception ex)
 		{
-			string sMessage = MapUtils.GetExceptionString("Error",p_sMethod,ex);
+			string sMessage = MapUtils.GetExceptionString("Error ",p_sMethod,ex);
 			Trace.WriteLine(sMessage);
 			return new MapResult(200, MapResultSeverity.Error, sMessage);
 		}

@@ -305,6 +305,7 @@ namespace Welririx.GIS
                 {
                     catalogs = new Catalog[1];
                     catalogs[0] = newCatalog;
+                    _catalognames.Add(newCatalog.name, newCatalog);
                 }
 
                 if (System.IO.Directory.Exists(ConfigFilePath) == false)

@@ -138,8 +138,8 @@ namespace Welririx.GIS
                 convertString = convertString.Replace("\'", "&apos;");
                 convertString = convertString.Replace("\"", "&quot;");
                 convertString = convertString.Replace(">", "&gt;");
-                convertString = convertString.Replace("\n", "&#xd;");
-                convertString = convertString.Replace("\r", "&#xa;");
+                convertString = convertString.Replace("\n", "&#xa;");
+                convertString = convertString.Replace("\r", "&#xd;");
             }
 
             return convertString;
@@ -155,13 +155,13 @@ namespace Welririx.GIS
         {
             if (convertString != null)
             {
-                convertString = convertString.Replace("&amp;", "&");
                 convertString = convertString.Replace("&lt;", "<");
                 convertString = convertString.Replace("&apos;", "\'");
                 convertString = convertString.Replace("&quot;", "\"");
                 convertString = convertString.Replace("&gt;", ">");
-                convertString = convertString.Replace("&#xd;", "\n");
-                convertString = convertString.Replace("&#xa;", "\r");
+                convertString = convertString.Replace("&#xa;", "\n");
+                convertString = convertString.Replace("&#xd;", "\r");
+                convertString = convertString.Replace("&amp;", "&");
             }
 
             return convertString;
@@ -831,7 +831,7 @@ namespace Welririx.GIS
             String returnValue = p_oDefault ?? "";
             try
             {
-                returnValue = p_xtr.GetAttribute(p_sAttribute);
+                returnValue = p_xtr.GetAttribute(p_sAttribute) ?? p_oDefault;
             }
             catch (Exception exception)
             {

@@ -192,7 +192,7 @@ namespace Welririx.GIS
                                     object oldValue = tempUpdater.GetDataValue(fieldName);
                                     string sOldValue = oldValue.ToString();
 									sOldValue = sOldValue.Trim();
-                                    string sNewValue = field.Value.ToString();
+                                    string sNewValue = Convert.ToString(field.Value);
                                     // restore normal field name.
                                     field.Name = columnName;
                                     // Foreign Key column should be updated with the right business key.
