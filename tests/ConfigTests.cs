@@ -74,6 +74,11 @@ namespace Welririx.GIS.Tests
 			Assert.False(oRead.GetAssociationSetting(1).RightOffsetPositive);
 			Assert.Null(oRead.GetAssociationSetting(2));
 			Assert.Null(oRead.GetAssociationSetting(-1));
+			MemoryStream oStream = new MemoryStream();
+			new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(oStream, oRead);
+			oStream.Position = 0;
+			AssociationSetting oCopy = (AssociationSetting)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(oStream);
+			Assert.Equal("Roads", oCopy.GetAssociationSetting(1).FeatureClassName);
 			oRead.ClearAssociationSettings();
 			Assert.Equal(0, oRead.GetAssociationSettingsCount());
 		}

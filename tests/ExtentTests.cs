@@ -23,6 +23,8 @@ namespace Welririx.GIS.Tests
 			Assert.True(oExtent.Intersects(new MapExtent(290, 90, 400, 300)));
 			Assert.True(oExtent.Intersects(new MapExtent(90, -10, 400, 300)));
 			Assert.False(oExtent.Intersects(new MapExtent(301, 0, 400, 100)));
+			Assert.True(oExtent.Intersects(new MapExtent(150, -50, 200, 150)));
+			Assert.True(new MapExtent(150, -50, 200, 150).Intersects(oExtent));
 
 			MapExtent oSquare = oExtent.GetEqualAspectRatioExtent();
 			Assert.Equal(new[] { 100d, -100d, 300d, 100d }, new[] { oSquare.Min.X, oSquare.Min.Y, oSquare.Max.X, oSquare.Max.Y });
@@ -44,13 +46,15 @@ namespace Welririx.GIS.Tests
 			Assert.Equal(102, oExtent.Zoom(50).Min.X);
 			oExtent.Validity.Level = 14;
 			Assert.Equal(101, oExtent.Zoom(50).Min.X);
-			Assert.Equal(100.5, oExtent.ZoomOut(50).Min.X);
-			Assert.Same(oExtent, oExtent.ZoomIn(50));
-			oExtent.Validity.Level = 16;
+			Assert.Equal(99.5, oExtent.ZoomOut(50).Min.X);
 			Assert.Equal(101, oExtent.ZoomIn(50).Min.X);
+			oExtent.Validity.Level = 16;
+			Assert.Same(oExtent, oExtent.ZoomIn(50));
 			Assert.Same(oExtent, oExtent.ZoomOut(50));
 			oExtent.Validity.Level = 10;
 			Assert.Equal(99, oExtent.ZoomOut(50).Min.X);
+			oExtent.Validity.Level = 0;
+			Assert.Equal(101, oExtent.ZoomIn(50).Min.X);
 
 			Assert.Equal(50, MapUtils.GetTileSize(oExtent, 2));
 			Assert.Equal(8, MapUtils.GetNoOfTileRowsColsInMap(3));

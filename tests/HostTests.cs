@@ -103,7 +103,11 @@ namespace Welririx.GIS.Tests
 
 			GISRecord oSecond = new GISRecord();
 			oSecond.FieldCol.Add(Field("FLOWRATE", "1750", 8, Extra));
+			oSecond.FieldCol.Add(Field("CONDITION", ""));
+			oSecond.FieldCol.Add(Field("UNITID", null, GISFieldType.Char));
+			oSecond.FieldCol.Add(Field("OWNER", null));
 			Assert.True(oSecond.UpdateComponent(oRead).IsSuccess);
+			Assert.Equal("", Load(Hydrant, 1).GetDataValue("CONDITION"));
 			Assert.Equal(new object[] { 1, "1750" }, new[] { oExtra.GetTheSchemaTable().Rows.Single()["COMPKEY"], oExtra.GetTheSchemaTable().Rows.Single()["FLOWRATE"] });
 		}
 
@@ -128,6 +132,17 @@ namespace Welririx.GIS.Tests
 			GISRecord oAgency = new GISRecord();
 			oAgency.FieldCol.Add(Field("FLOWRATE", "1", 8, "Welririx.AssetManagement.Water.Unregistered"));
 			Assert.False(oAgency.UpdateComponent(Load(Hydrant, 1)).IsSuccess);
+
+			const string sBroken = "Welririx.AssetManagement.Water.BrokenExtra";
+			ServerApplication.RegisterTable(new SchemaTable("BROKEXT", sBroken, "BrokenExtra", new[] { new SchemaColumn("EXTKEY", "ExtKey", DbType.Int32), new SchemaColumn("FLOWRATE", "FlowRate", DbType.String) },
+				new[] { "EXTKEY" }, null, "Missing", "CompKey"));
+			oAgency = new GISRecord();
+			oAgency.FieldCol.Add(Field("OWNER.NAME", "Smith", GISFieldType.Int32));
+			oAgency.FieldCol.Add(Field("FLOWRATE", "1", 8, sBroken));
+			oResult = oAgency.UpdateComponent(Load(Hydrant, 1));
+			Assert.False(oResult.IsSuccess);
+			Assert.False(Load(Hydrant, 1).GetTheSchemaTable().Rows.Single().ContainsKey("OWNER"));
+			Assert.Contains("Could not find or add defined agency object: " + sBroken, oResult.ToString());
 		}
 
 		private SchemaTable RegisterAddresses()

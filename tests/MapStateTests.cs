@@ -119,6 +119,10 @@ namespace Welririx.GIS.Tests
 			Assert.Equal(oState.FullExtent.Max.Y, oState.CurrentExtent.Max.Y);
 			Assert.True(oState.FullExtent.Height > 50);
 			Assert.Equal(100, oState.FullExtent.Width);
+			Assert.Equal(25, oState.FullExtent.GetCenter().Y);
+			oState.FullExtent = new MapExtent(0, 0, 50, 100);
+			oState.ZoomToLayers(new List<int> { 1 }, 400, 200, 10);
+			Assert.Equal(25, oState.FullExtent.GetCenter().X);
 		}
 
 		[Fact]

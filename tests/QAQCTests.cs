@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Welririx.GIS;
 using Xunit;
@@ -51,6 +54,10 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("M-1", oReadRecord.FindField("UNITID").Value);
 			Assert.Equal(SyncDirectionType.FromGIS, oReadRecord.FindField("DIAMETER").SyncDirection);
 			Assert.Null(oReadRecord.FindField("NONE"));
+			MemoryStream oStream = new MemoryStream();
+			new BinaryFormatter().Serialize(oStream, oLayer.Mappings[0]);
+			oStream.Position = 0;
+			Assert.Equal("COMPWMN", ((FieldMapping)new BinaryFormatter().Deserialize(oStream)).TableAlias);
 
 			CheckWrappers(new GISRecordCollection(), GISRecordCollection.ReadOnly, GISRecordCollection.Synchronized, new GISRecord());
 			CheckWrappers(new GISFieldCollection(), GISFieldCollection.ReadOnly, GISFieldCollection.Synchronized, new GISField());
@@ -71,6 +78,43 @@ namespace Welririx.GIS.Tests
 			Assert.Throws<NotSupportedException>(() => oReadOnly.Clear());
 			Assert.Single(list);
 			Assert.Throws<ArgumentNullException>(() => readOnly(null));
+			Assert.Same(item, ((T)((ICloneable)oSync).Clone())[0]);
+			Assert.Same(item, ((T)Activator.CreateInstance(typeof(T), oReadOnly))[0]);
+		}
+
+		private static readonly ManualResetEventSlim s_oEntered = new ManualResetEventSlim(), s_oRelease = new ManualResetEventSlim();
+
+		private static void Hold()
+		{
+			s_oEntered.Set();
+			s_oRelease.Wait();
+		}
+
+		private class HeldRecords : GISRecordCollection { public override int Add(GISRecord x) { Hold(); return base.Add(x); } }
+		private class HeldFields : GISFieldCollection { public override int Add(GISField x) { Hold(); return base.Add(x); } }
+		private class HeldMappings : FieldMappingCollection { public override int Add(FieldMapping x) { Hold(); return base.Add(x); } }
+		private class HeldSettings : AssociationSettingCollection { public override int Add(AssociationSetting x) { Hold(); return base.Add(x); } }
+
+		[Fact]
+		public void SynchronizedWrappersWaitForAWriter()
+		{
+			CheckWaitsForWriter<GISRecordCollection>(new HeldRecords(), GISRecordCollection.Synchronized, new GISRecord());
+			CheckWaitsForWriter<GISFieldCollection>(new HeldFields(), GISFieldCollection.Synchronized, new GISField());
+			CheckWaitsForWriter<FieldMappingCollection>(new HeldMappings(), FieldMappingCollection.Synchronized, new FieldMapping());
+			CheckWaitsForWriter<AssociationSettingCollection>(new HeldSettings(), AssociationSettingCollection.Synchronized, new AssociationSetting());
+		}
+
+		private static void CheckWaitsForWriter<T>(T list, Func<T, T> synchronized, object item) where T : class, IList
+		{
+			s_oEntered.Reset();
+			s_oRelease.Reset();
+			T oSync = synchronized(list);
+			Task oAdd = Task.Run(() => oSync.Add(item));
+			s_oEntered.Wait();
+			Task.Delay(200).ContinueWith(t => s_oRelease.Set());
+			int iCount = oSync.Count;
+			oAdd.Wait();
+			Assert.Equal(1, iCount);
 		}
 
 		[Fact]
@@ -88,8 +132,8 @@ namespace Welririx.GIS.Tests
 			Assert.False(oC.Equals(Record("Mains", DataInconsistencyType.GISOrphans, "COMPKEY", "abc")));
 			Assert.False(oC.Equals("Mains"));
 
-			Assert.Equal(Record("x", DataInconsistencyType.NONE, "A", "1", "B", "2").GetHashCode(), Record("y", DataInconsistencyType.BadData, "C", "1", "D", "2").GetHashCode());
-			Assert.NotEqual(oA.GetHashCode(), oB.GetHashCode());
+			Assert.Equal(oA.GetHashCode(), oB.GetHashCode());
+			Assert.Equal(oC.GetHashCode(), Record("Mains", DataInconsistencyType.ChangedKeys, "FeatureId", " ABC").GetHashCode());
 		}
 	}
 }

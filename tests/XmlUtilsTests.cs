@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Welririx.GIS.Tests
 {
+	[Collection("Host")]
 	public class XmlUtilsTests
 	{
 		private const string Config = "<CONFIG><LAYER name=\"Mains\" count=\"3\" scale=\"2.5\" on=\"YES\" kind=\"Line\"><FIELD id=\"a\"/><FIELD id=\"b\"/></LAYER><LAYER name=\"Valves\" count=\"x\"/></CONFIG>";
@@ -52,7 +53,9 @@ namespace Welririx.GIS.Tests
 
 			Assert.Equal("LINE", XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER", "kind", "Point,Line", ',', true));
 			Assert.Contains("has invalid value (\"Line\")", Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER", "kind", "Point|Area", '|', false)).Message);
-			Assert.Null(XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false, false, null));
+			Assert.Null(XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false, true, null));
+			Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false, false, null));
+			Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false));
 
 			Assert.Equal("b", XmlUtils.FindSubNode(oRoot.FirstChild, "FIELD", "id", "b").Attributes["id"].Value);
 			Assert.Null(XmlUtils.FindSubNode(oRoot.FirstChild, "FIELD", "id", "c"));
@@ -80,6 +83,37 @@ namespace Welririx.GIS.Tests
 			Assert.Throws<Exception>(() => XmlUtils.GetAttributeValueAsBool(oReader, "s", null, null));
 			oReader.Read();
 			Assert.Equal("Q", oReader.Name);
+		}
+
+		[Fact]
+		public void DecimalsAreReadAndWrittenWithAPointUnderAnyCulture()
+		{
+			System.Globalization.CultureInfo oCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				XmlNode oRoot = XmlUtils.LoadXMLFromString(Config, "config").DocumentElement;
+				Assert.Equal(2.5, XmlUtils.ExtractAttributeValueAsDouble(oRoot, "test", "LAYER", "scale"));
+				Assert.Equal(0.5, XmlUtils.ExtractAttributeValueAsDouble(oRoot, "test", "LAYER[2]", "scale", false, 0.5));
+				XmlTextReader oReader = XmlUtils.ReadXml("<P x=\"1.5\"/>");
+				oReader.Read();
+				Assert.Equal(1.5, XmlUtils.GetAttributeValueAsDouble(oReader, "x", null));
+				MapExtent oExtent = new MapExtent(0.5, 2, 3, 4.5) { Validity = new ExtentValidity(true, 2500.5, 12) };
+				MapExtent oRead = new MapExtent();
+				oRead.FromXML(oExtent.ToXML());
+				Assert.Equal(new[] { 0.5, 4.5, 2500.5 }, new[] { oRead.Min.X, oRead.Max.Y, oRead.Validity.Scale });
+				MapEvent oEvent = new MapEvent();
+				oEvent.Request.BufferDistance = 2.5;
+				MapTileDataset oTiles = new MapTileDataset { Name = "t" };
+				oTiles.AddImage("0-0.png", oExtent);
+				string sXML = oExtent.ToXML() + new MapMarker("T", "1", "", "", false) { Points = { new MapPoint(0.5, 0.5) } }.ToXML() + oEvent.ToXML()
+					+ new MapLayer { Opacity = 0.5 }.ToXML() + oTiles.ToXML() + new MapQuery { BufferDistance = 0.5 }.ToXML() + new MapConfigHelp { FullExtent = oExtent }.ToXML();
+				Assert.DoesNotContain(",5", sXML);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = oCulture;
+			}
 		}
 	}
 }

@@ -105,7 +105,7 @@ namespace Welririx.GIS
 			set { m_sObjectMoniker = value; }
 		}
 
-		public FieldMapping(SerializationInfo info)
+		public FieldMapping(SerializationInfo info, StreamingContext ctxt)
 		{
 			Name = (string)info.GetValue("Name", typeof(string));
 			Tag = (string)info.GetValue("Tag", typeof(string));

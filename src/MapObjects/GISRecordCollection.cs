@@ -204,9 +204,9 @@ namespace Welririx.GIS
 			/// <returns>A new <see cref="Welririx.GIS.GISRecordCollection"/> with a shallow copy of the collection data.</returns>
 			public virtual object Clone()
 			{
-				GISRecordCollection newColl = new GISRecordCollection(m_count);
-				Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-				newColl.m_count = m_count;
+				GISRecordCollection newColl = new GISRecordCollection(Count);
+				CopyTo(newColl.m_array);
+				newColl.m_count = Count;
 				newColl.m_version = m_version;
              				
 				return newColl;
@@ -456,7 +456,7 @@ namespace Welririx.GIS
 				if (m_count + x.Count >= m_array.Length)
 					EnsureCapacity(m_count + x.Count);
 
-				Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+				x.CopyTo(m_array, m_count);
 				m_count += x.Count;		
 				m_version++;
 			
@@ -567,7 +567,7 @@ namespace Welririx.GIS
 			private class SyncGISRecordCollection : GISRecordCollection, System.Runtime.Serialization.IDeserializationCallback
 			{	
 				GISRecordCollection collection;
-				private const int timeout = 0;
+				private const int timeout = System.Threading.Timeout.Infinite;
 				[NonSerialized] System.Threading.ReaderWriterLock rwLock;
 
 				internal SyncGISRecordCollection(GISRecordCollection list) : base(GISRecordCollection.Tag.Default) 

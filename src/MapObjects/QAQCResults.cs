@@ -128,14 +128,8 @@ namespace Welririx.GIS
 
 		public override int GetHashCode()
 		{
-			string strHash = "";
-			foreach (var field in Fields.Fields)
-			{
-				if (field != null)
-				{
-					strHash += field.v;
-				}
-			}
+			// Equals picks the keys by the other record's type, so the layer is all that equal records are sure to share
+			string strHash = Layername ?? "";
 			return strHash.GetHashCode();
 		}
 	}

@@ -35,7 +35,7 @@ namespace Welririx.GIS
 					xw.WriteStartElement("REQUEST");
 					xw.WriteAttributeString("commandid", this.Request.CommandID);
 					xw.WriteAttributeString("buffertarget", this.Request.BufferTarget);
-					xw.WriteAttributeString("bufferdistance", this.Request.BufferDistance.ToString());
+					xw.WriteAttributeString("bufferdistance", this.Request.BufferDistance.ToString(System.Globalization.CultureInfo.InvariantCulture));
 					string sMarkerIDs = "";
 					foreach (string sMarkerID in this.Request.MarkerIDs)
 					{

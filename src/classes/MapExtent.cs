@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml;
@@ -35,8 +36,8 @@ namespace Welririx.GIS
 				XmlTextWriter xw = new XmlTextWriter(sw);
 
 				xw.WriteStartElement("POINT");
-				xw.WriteAttributeString("x", this.X.ToString());
-				xw.WriteAttributeString("y", this.Y.ToString());
+				xw.WriteAttributeString("x", this.X.ToString(CultureInfo.InvariantCulture));
+				xw.WriteAttributeString("y", this.Y.ToString(CultureInfo.InvariantCulture));
 				if (!String.IsNullOrWhiteSpace(this.SpatialRef))
 					xw.WriteAttributeString("spatialref", this.SpatialRef);			
 				xw.WriteEndElement();
@@ -241,7 +242,7 @@ namespace Welririx.GIS
 			//you can zoom in up to about 16
 			if (this.Validity.Level < 16 && this.Validity.Level > 12)
 			{
-				return Zoom(50/(16 - this.Validity.Level));
+				return Zoom(-50/(16 - this.Validity.Level));
 			}
 			
 			//prevent more out from this level
@@ -275,7 +276,7 @@ namespace Welririx.GIS
 		public MapExtent ZoomIn(int percentZoom)
 		{
 			//dont' zoom in if current view is already as close as they can get it
-			if (this.Validity.Level <= 15)
+			if (this.Validity.Level >= 16)
 				return this;
 
 			double maxY = this.Maxima.Y;
@@ -370,7 +371,7 @@ namespace Welririx.GIS
 				xw.WriteStartElement("VALIDITY");
 				xw.WriteAttributeString("isvalid", this.IsValid ? "1" : "0");
 				if (this.Scale > 0) {
-					xw.WriteAttributeString("scale", this.Scale.ToString());
+					xw.WriteAttributeString("scale", this.Scale.ToString(CultureInfo.InvariantCulture));
                 }
 				if (this.Level > 0)
 					xw.WriteAttributeString("level", this.Level.ToString());

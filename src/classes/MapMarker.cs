@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -138,8 +139,8 @@ namespace Welririx.GIS
 				xw.WriteAttributeString("selectionorder", this.SelectionOrder.ToString());
 				xw.WriteAttributeString("showingrid", (this.ShowInGrid ? "1" : "0"));
 				xw.WriteAttributeString("withlayer", (this.HideWithLayer ? "1" : "0"));
-				xw.WriteAttributeString("cx", this.Center.X.ToString());
-				xw.WriteAttributeString("cy", this.Center.Y.ToString());
+				xw.WriteAttributeString("cx", this.Center.X.ToString(CultureInfo.InvariantCulture));
+				xw.WriteAttributeString("cy", this.Center.Y.ToString(CultureInfo.InvariantCulture));
                 if (!String.IsNullOrWhiteSpace(this.Tag))
                 {
                     xw.WriteAttributeString("tag", this.Tag);

@@ -36,14 +36,14 @@ namespace Welririx.GIS
 						//get the adjusted height based on the diff between the x distance and the y distance
 						NEW_SIZE = dx + 2 * (dx / gridHeight * padding);
 						this.FullExtent.Maxima.Y = this.FullExtent.Maxima.Y + NEW_SIZE + ((this.FullExtent.Maxima.Y - this.FullExtent.Minima.Y)) / 2;
-						this.FullExtent.Minima.Y = this.FullExtent.Minima.Y - (NEW_SIZE - ((this.FullExtent.Maxima.Y - this.FullExtent.Minima.Y)) / 2);
+						this.FullExtent.Minima.Y = this.FullExtent.Minima.Y - (NEW_SIZE + dy / 2);
 					
 				}
 				else
 				{
 						NEW_SIZE = ((this.FullExtent.Maxima.Y - this.FullExtent.Minima.Y) * padding / gridHeight) * 4;
 						this.FullExtent.Maxima.X = this.FullExtent.Maxima.X + NEW_SIZE + ((this.FullExtent.Maxima.X - this.FullExtent.Minima.X)) / 2;
-						this.FullExtent.Minima.X = this.FullExtent.Minima.X - (NEW_SIZE - ((this.FullExtent.Maxima.X - this.FullExtent.Minima.X)) / 2);
+						this.FullExtent.Minima.X = this.FullExtent.Minima.X - (NEW_SIZE + dx / 2);
 				}
 					
 					this.CurrentExtent.Minima.X = this.FullExtent.Minima.X;

@@ -229,7 +229,7 @@ namespace Welririx.GIS
 		/// <summary>
 		/// Deserialization constructor.
 		/// </summary>
-		public AssociationSetting(SerializationInfo info)
+		public AssociationSetting(SerializationInfo info, StreamingContext ctxt)
 		{
 			AssetType = (int)info.GetValue("AssetType", typeof(int));
 			FeatureClassName = (string)info.GetValue("FeatureClassName", typeof(string));
@@ -237,7 +237,7 @@ namespace Welririx.GIS
 			UseAscendingMValue = (bool)info.GetValue("UseAscendingMValue", typeof(bool));
 			RightOffsetPositive = (bool)info.GetValue("RightOffsetPositive", typeof(bool));
 
-			_assocSettings = new AssociationSettingCollection();
+			_assocSettings = (AssociationSettingCollection)info.GetValue("AssocSettings", typeof(AssociationSettingCollection));
 		}
 
 		/// <summary>

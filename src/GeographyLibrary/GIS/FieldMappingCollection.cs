@@ -215,9 +215,9 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
     /// </summary>
     public /* override: IList */ virtual object Clone()
     {
-        FieldMappingCollection clonedCollection = new FieldMappingCollection(this.m_count);
-        Array.Copy(this.m_array, 0, clonedCollection.m_array, 0, this.m_count);
-        clonedCollection.m_count = this.m_count;
+        FieldMappingCollection clonedCollection = new FieldMappingCollection(this.Count);
+        this.CopyTo(clonedCollection.m_array);
+        clonedCollection.m_count = this.Count;
         clonedCollection.m_version = this.m_version;
 
         return clonedCollection;
@@ -439,7 +439,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
             this.EnsureCapacity(this.m_count + x.Count);
         }
         
-        Array.Copy(x.m_array, 0, this.m_array, this.m_count, x.Count);
+        x.CopyTo(this.m_array, this.m_count);
         this.m_count += x.Count;
         this.m_version++;
 
@@ -573,7 +573,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
     {
         private readonly FieldMappingCollection collection;
         [NonSerialized()] private ReaderWriterLock rwLock;
-        private const int timeout = 0;
+        private const int timeout = Timeout.Infinite;
 
         internal SyncFieldMappingCollection(FieldMappingCollection list) : base (Tag.Default)
         {

@@ -260,9 +260,9 @@ namespace Welririx.GIS
 		/// <returns>A new Object that is a copy of this Collection</returns>
 		public virtual object Clone()
 		{
-			AssociationSettingCollection newColl = new AssociationSettingCollection(m_count);
-			Array.Copy(m_array, 0, newColl.m_array, 0, m_count);
-			newColl.m_count = m_count;
+			AssociationSettingCollection newColl = new AssociationSettingCollection(Count);
+			CopyTo(newColl.m_array);
+			newColl.m_count = Count;
 			newColl.m_version = m_version;
 			return (newColl);
 		}
@@ -441,7 +441,7 @@ namespace Welririx.GIS
 			/// <summary>
 			/// The default timeout length to use
 			/// </summary>
-			private const int timeout = 0;
+			private const int timeout = Timeout.Infinite;
 			#endregion
 		
 			#region Constructor
@@ -1216,7 +1216,7 @@ namespace Welririx.GIS
 		{
 			if (m_count + x.Count >= m_array.Length)
 				EnsureCapacity(m_count + x.Count);
-			Array.Copy(x.m_array, 0, m_array, m_count, x.Count);
+			x.CopyTo(m_array, m_count);
 			m_count += x.Count;
 			m_version++;
 			return (m_count);

@@ -2,6 +2,7 @@
 
 using System;
 using System.Xml;
+using System.Globalization;
 using System.IO;
 using System.Xml.XPath;
 using System.Collections.Generic;
@@ -469,7 +470,7 @@ namespace Welririx.GIS
         public static double ExtractAttributeValueAsDouble(XmlNode ParentNode, string Source, string XPath, string Attribute, bool MissingIsError, double NDFValue)
         {
             double Value = 0.0;
-            string StringValue = ExtractAttributeValueAsString(ParentNode, Source, XPath, Attribute, MissingIsError, NDFValue.ToString());
+            string StringValue = ExtractAttributeValueAsString(ParentNode, Source, XPath, Attribute, MissingIsError, NDFValue.ToString(CultureInfo.InvariantCulture));
             if ((StringValue != null) && (StringValue != ""))
             {
                 //try to get a double
@@ -605,7 +606,7 @@ namespace Welririx.GIS
         public static string ExtractAttributeValueAsStringFromList(XmlNode ParentNode,
             string Source, string XPath, string Attribute, string ValidList, char ListDel, bool IgnoreCase)
         {
-            return ExtractAttributeValueAsStringFromList(ParentNode, Source, XPath, Attribute, ValidList, ListDel, IgnoreCase, true, null);
+            return ExtractAttributeValueAsStringFromList(ParentNode, Source, XPath, Attribute, ValidList, ListDel, IgnoreCase, false, null);
         }
 
 
@@ -626,7 +627,7 @@ namespace Welririx.GIS
             string Source, string XPath, string Attribute, string ValidList, char ListDel, bool IgnoreCase, bool MissingNotError, string NDFValue)
         {
             String Value = null;
-            String Value2 = ExtractAttributeValueAsString(ParentNode, Source, XPath, Attribute, MissingNotError, NDFValue);
+            String Value2 = ExtractAttributeValueAsString(ParentNode, Source, XPath, Attribute, !MissingNotError, NDFValue);
             if (Value2 != null)
             {
                 String[] listItems = ValidList.Split(ListDel);
@@ -728,7 +729,7 @@ namespace Welririx.GIS
             try
             {
                 //try to get the value of the first parameter
-                Result = Double.Parse(Value);
+                Result = Double.Parse(Value, CultureInfo.InvariantCulture);
             }
             catch (System.Exception e)
             {
@@ -751,7 +752,7 @@ namespace Welririx.GIS
             try
             {
                 String value = p_xtr.GetAttribute(p_sAttribute);
-                returnValue = Double.Parse(value);
+                returnValue = Double.Parse(value, CultureInfo.InvariantCulture);
             }
             catch (Exception exception)
             {

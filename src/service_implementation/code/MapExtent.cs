@@ -296,6 +296,12 @@ namespace Welririx.GIS
 		{
 			bReturn = p_oTargetExtent.Contains(this);
 		}
+
+		if ( ! bReturn )
+		{
+			// crossing like a plus sign: no corner lies inside the other extent
+			bReturn = this.Min.X <= p_oTargetExtent.Max.X && p_oTargetExtent.Min.X <= this.Max.X && this.Min.Y <= p_oTargetExtent.Max.Y && p_oTargetExtent.Min.Y <= this.Max.Y;
+		}
 		
 		return (bReturn);
 	}

@@ -131,7 +131,7 @@ namespace Welririx.GIS
                         oXMLWriter.WriteAttributeString("type", Type.ToString().ToLower());
                         oXMLWriter.WriteAttributeString("commandid", CommandID);
                         oXMLWriter.WriteAttributeString("layertype", LayerType);
-                        oXMLWriter.WriteAttributeString("opacity", Opacity.ToString());
+                        oXMLWriter.WriteAttributeString("opacity", Opacity.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         oXMLWriter.WriteAttributeString("minzoom", MinZoom.ToString());
                         oXMLWriter.WriteAttributeString("maxzoom", MaxZoom.ToString());
                             

@@ -56,7 +56,7 @@ namespace Welririx.GIS
 				oXMLWriter.WriteRaw("<IMAGES>");
 				foreach (MapTileImage oMapTileImage in this.TileImages)
 				{
-					oXMLWriter.WriteRaw (string.Format ("<IMG path=\"{0}\" minx=\"{1}\" miny=\"{2}\" maxx=\"{3}\" maxy=\"{4}\" />", oMapTileImage.Path, oMapTileImage.Extent.Min.X, oMapTileImage.Extent.Min.Y, oMapTileImage.Extent.Max.X, oMapTileImage.Extent.Max.Y));
+					oXMLWriter.WriteRaw (string.Format (System.Globalization.CultureInfo.InvariantCulture, "<IMG path=\"{0}\" minx=\"{1}\" miny=\"{2}\" maxx=\"{3}\" maxy=\"{4}\" />", oMapTileImage.Path, oMapTileImage.Extent.Min.X, oMapTileImage.Extent.Min.Y, oMapTileImage.Extent.Max.X, oMapTileImage.Extent.Max.Y));
 				}
 				oXMLWriter.WriteRaw("</IMAGES>");
 

@@ -162,7 +162,7 @@ namespace Welririx.GIS
                             switch (pass)
                             {
                                 case 0:
-                                    tempUpdater = (field.AgencyMoniker != string.Empty ? GetAgencyComponent(oComp, field.AgencyMoniker) : null);
+                                    tempUpdater = (field.AgencyMoniker != string.Empty ? GetAgencyComponent(oComp, field.AgencyMoniker, ref result) : null);
                                     break;
                                 case 1:
                                     tempUpdater = oComp;
@@ -211,16 +211,16 @@ namespace Welririx.GIS
                                                 string idName = string.Format("{0}.{1}", foreignKeyTable.CommonID, foreignKeyColumn.CommonID);
                                                 updateOperativeCollection.Add(new IDOperativeByCommonID(foreignKeyComponent.TablesProductFamily, idName, ComparisonOperator.Equal, field.Value));
                                                 // Search to get the primary id.
-                                                result = foreignKeyComponent.Load(null, updateOperativeCollection, null, false);
+                                                Result loadResult = foreignKeyComponent.Load(null, updateOperativeCollection, null, false);
 
-                                                if (result.IsSuccess && !result.IsNoDataFound)
+                                                if (loadResult.IsSuccess && !loadResult.IsNoDataFound)
                                                 {
                                                     field.Value = foreignKeyComponent.GetDataValue(foreignKeyTable.PrimaryKeyColl[0].ToString()).ToString();
                                                     sNewValue = field.Value.ToString();
                                                 }
                                                 else
                                                 {
-                                                    result += new Result(-1, ResultSeverity.Error, string.Format("'{0}' is not a valid {1}.", field.Value, foreignKeyComponent.PrettyName));
+                                                    result += loadResult + new Result(-1, ResultSeverity.Error, string.Format("'{0}' is not a valid {1}.", field.Value, foreignKeyComponent.PrettyName));
                                                     field.Value = "";
                                                 }
                                             }
@@ -323,7 +323,7 @@ namespace Welririx.GIS
 				}
 				else
 				{
-					if (!string.IsNullOrEmpty(field.Value.ToString()))
+					if (!string.IsNullOrEmpty(Convert.ToString(field.Value)))
 					{
                         if (comp.PrimaryKey is int)
                         {
@@ -363,7 +363,7 @@ namespace Welririx.GIS
 				}
 				else
 				{
-					result += tempUpdater.SetProperty(table.Columns.GetByName(fieldName).CommonID, Enum.ToObject(tempPropValue.GetType(), Convert.ToString(field.Value).ToUpper().ToCharArray()[0]));
+					result += tempUpdater.SetProperty(table.Columns.GetByName(fieldName).CommonID, Enum.ToObject(tempPropValue.GetType(), Convert.ToString(field.Value).ToUpper().PadRight(1).ToCharArray()[0]));
 				}
 			}
 			else
@@ -390,7 +390,7 @@ namespace Welririx.GIS
 						// is no way to represent a single character in C#.  MOGIS will always interpret a space as a zero for integer
 						// values.  So, when sending a character field, if the value is set to an empty string we will replace it with
 						// a space.  This will avoid a BIND_KEY_VALUE error.
-						string charStringValue = field.Value.ToString();
+						string charStringValue = Convert.ToString(field.Value);
 
 						if (charStringValue.Length == 0)
 						{
@@ -422,10 +422,10 @@ namespace Welririx.GIS
 		}
 
 		// Agencycomponent uses getter.
-		private IComponent GetAgencyComponent(IComponent oComp, string sAgencyMoniker)
+		private IComponent GetAgencyComponent(IComponent oComp, string sAgencyMoniker, ref Result result)
 		{
 			IComponent agencyComponent = null;
-			LoadAgencyComponents(oComp);
+			result += LoadAgencyComponents(oComp);
 
 			//See if the right agencyComponent has been found
 			foreach (IComponent aComp in this.AgencyComponents)

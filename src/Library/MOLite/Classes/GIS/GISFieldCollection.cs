@@ -239,9 +239,9 @@ namespace Welririx.GIS
 		/// </summary>
 		public virtual object Clone() 
 		{
-			GISFieldCollection newColl = new GISFieldCollection(m_count);
-			Array.Copy(m_array, 0, newColl.m_array, 0, m_count); 
-			newColl.m_count = m_count;
+			GISFieldCollection newColl = new GISFieldCollection(Count);
+			CopyTo(newColl.m_array); 
+			newColl.m_count = Count;
 			newColl.m_version = m_version;
 
 			return newColl;
@@ -397,7 +397,7 @@ namespace Welririx.GIS
       {
          if(m_count + x.Count >= m_array.Length) 
             EnsureCapacity(m_count + x.Count); 
-         Array.Copy(x.m_array, 0, m_array, m_count, x.Count); 
+         x.CopyTo(m_array, m_count); 
          m_count += x.Count;
          m_version++;
 
@@ -616,7 +616,7 @@ namespace Welririx.GIS
 		[Serializable]
 		private class SyncGISFieldCollection : GISFieldCollection, System.Runtime.Serialization.IDeserializationCallback
 		{
-			private const int timeout = 0;
+			private const int timeout = Timeout.Infinite;
 			
 			private readonly GISFieldCollection collection;
 			[NonSerialized]
