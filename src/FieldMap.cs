@@ -190,9 +190,9 @@ namespace Welririx.GIS
         public StringCollection GetCatalogNames()
         {
             StringCollection strColl = new StringCollection();
-            foreach (object strSurface in _catalognames.Keys)
+            foreach (object catalogName in _catalognames.Keys)
             {
-                strColl.Add(strSurface.ToString());
+                strColl.Add(catalogName.ToString());
             }
             return strColl;
         }
@@ -216,18 +216,18 @@ namespace Welririx.GIS
                         _catalognames.Remove(strCatalogname);
                         if (catalogs.Length > 0 && FindCatalog(strCatalogname))
                         {
-                            Welririx.GIS.Catalog[] _fieldMap = new Welririx.GIS.Catalog[catalogs.Length - 1];
+                            Catalog[] newCatalogs = new Catalog[catalogs.Length - 1];
 
                             int index = 0;
                             for (int i = 0; i < catalogs.Length; i++)
                             {
                                 if (catalogs[i].name != strCatalogname)
                                 {
-                                    _fieldMap[index++] = catalogs[i].Clone();
+                                    newCatalogs[index++] = catalogs[i].Clone();
                                 }
                             }
                             // clear out catalogs and make it pointing to newly created one
-                            catalogs = _fieldMap;
+                            catalogs = newCatalogs;
 
 
                             XmlDocument xdfieldmap = new XmlDocument();

@@ -37,9 +37,9 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
     /// </summary>
     public FieldMapping[] ToArray()
     {
-        FieldMapping[] fieldsnames = new FieldMapping[this.Count];
-        this.CopyTo(fieldsnames);
-        return fieldsnames;
+        FieldMapping[] array = new FieldMapping[this.Count];
+        this.CopyTo(array);
+        return array;
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace Welririx.GIS
   public class GISQAQCArgs
 	{
     private LayerArgsCollection _LayerArgsList;
-    private GISRecordCollection _hRecords;
+    private GISRecordCollection _Records;
     private int _MaxQAQCRecords;
     private bool _EnableGISVersioning;
 
@@ -29,11 +29,11 @@ namespace Welririx.GIS
     {
       get
       {
-        return _hRecords;
+        return _Records;
       }
       set
       {
-        _hRecords = value;
+        _Records = value;
       }
     }
 

@@ -66,16 +66,16 @@ namespace Welririx.GIS
 			}
 		}
 
-		private string _sName;
+		private string _sTableName;
 		public string WelririxTableName
 		{
 			get
 			{
-				return _sName;
+				return _sTableName;
 			}
 			set
 			{
-				_sName=value;
+				_sTableName=value;
 			}
 		}
 

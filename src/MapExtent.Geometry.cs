@@ -139,37 +139,37 @@ namespace Welririx.GIS
             if (p_Points != null && p_Points.Count > 0)
             {
                 // loop through and find first valid point ...
-                foreach (MapPoint p_Point in p_Points)
+                foreach (MapPoint oPoint in p_Points)
                 {
-                    if (p_Point != null && p_Point.IsValid)
+                    if (oPoint != null && oPoint.IsValid)
                     {
-                        CheckIfSetAndInitialize(p_Point, p_iRadiusAroundMarker);
+                        CheckIfSetAndInitialize(oPoint, p_iRadiusAroundMarker);
                         break;
                     }
                 }
 
-                foreach (MapPoint p_Point in p_Points)
+                foreach (MapPoint oPoint in p_Points)
                 {
-                    if (p_Point != null && p_Point.IsValid)
+                    if (oPoint != null && oPoint.IsValid)
                     {
-                        if (p_Point.X < Min.X)
+                        if (oPoint.X < Min.X)
                         {
-                            Min.X = p_Point.X - p_iMarkerEdgeDistance;
+                            Min.X = oPoint.X - p_iMarkerEdgeDistance;
                         }
 
-                        if (p_Point.Y < Min.Y)
+                        if (oPoint.Y < Min.Y)
                         {
-                            Min.Y = p_Point.Y - p_iMarkerEdgeDistance;
+                            Min.Y = oPoint.Y - p_iMarkerEdgeDistance;
                         }
 
-                        if (p_Point.X > Max.X)
+                        if (oPoint.X > Max.X)
                         {
-                            Max.X = p_Point.X + p_iMarkerEdgeDistance;
+                            Max.X = oPoint.X + p_iMarkerEdgeDistance;
                         }
 
-                        if (p_Point.Y > Max.Y)
+                        if (oPoint.Y > Max.Y)
                         {
-                            Max.Y = p_Point.Y + p_iMarkerEdgeDistance;
+                            Max.Y = oPoint.Y + p_iMarkerEdgeDistance;
                         }
                     }
                 }
@@ -342,10 +342,10 @@ namespace Welririx.GIS
 	public MapExtent GetEqualAspectRatioExtent()
     {
     
-        MapExtent p_oSourceExtent = new MapExtent(Min.X, Min.Y, Max.X,Max.Y);
+        MapExtent oExtent = new MapExtent(Min.X, Min.Y, Max.X,Max.Y);
 
-        double dWidth = p_oSourceExtent.Max.X - p_oSourceExtent.Min.X;
-        double dHeight = p_oSourceExtent.Max.Y - p_oSourceExtent.Min.Y;
+        double dWidth = oExtent.Max.X - oExtent.Min.X;
+        double dHeight = oExtent.Max.Y - oExtent.Min.Y;
 
         // equalize the extent's min-max x-width with the min-max y-height.
         // we do this because we want the extent to be able to equally divide itself
@@ -353,14 +353,14 @@ namespace Welririx.GIS
         // Because this extent is a square once the width and the height match,
         // the extent geometry's center-point becomes a center point of a 4 quadrant tree.
         if (dWidth > dHeight)
-            p_oSourceExtent.Min.Y = p_oSourceExtent.Max.Y - dWidth;
+            oExtent.Min.Y = oExtent.Max.Y - dWidth;
         else
             if (dHeight > dWidth)
             {
-                p_oSourceExtent.Max.X = p_oSourceExtent.Min.X + dHeight;
+                oExtent.Max.X = oExtent.Min.X + dHeight;
             }
 			
-        return(p_oSourceExtent);
+        return(oExtent);
 	}
 	}
 }

@@ -92,7 +92,7 @@ namespace Welririx.GIS
         /// <param name="p_sXML">The xml string.</param>
         public void FromXML(string p_sXML)
         {
-            string strXPath = "MapImage.FromXML";
+            string sMethodName = "MapImage.FromXML";
 			
  			try 
 			{			
@@ -102,14 +102,14 @@ namespace Welririx.GIS
 			
                 XmlNode oNode = oXDoc.DocumentElement;
 
-                File = XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "file");
-                Width = XmlUtils.ExtractAttributeValueAsInt(oNode, strXPath, null, "width");
-                Height = XmlUtils.ExtractAttributeValueAsInt(oNode, strXPath, null, "height");
-                Label = XmlUtils.XmlUnEscapeString(XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "label"));
+                File = XmlUtils.ExtractAttributeValueAsString(oNode, sMethodName, null, "file");
+                Width = XmlUtils.ExtractAttributeValueAsInt(oNode, sMethodName, null, "width");
+                Height = XmlUtils.ExtractAttributeValueAsInt(oNode, sMethodName, null, "height");
+                Label = XmlUtils.XmlUnEscapeString(XmlUtils.ExtractAttributeValueAsString(oNode, sMethodName, null, "label"));
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace Welririx.GIS
         {
             string strXML = "";
 
-            string strXPath = "MapImage.ListToXML";
+            string sMethodName = "MapImage.ListToXML";
 
             try 
             {
@@ -135,7 +135,7 @@ namespace Welririx.GIS
             }
             catch (System.Exception p_oException)
             {
-                MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+                MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
             }
 
             return (strXML);
@@ -150,7 +150,7 @@ namespace Welririx.GIS
         {
             List<MapImage> oItems = new List<MapImage>();
 
-            string strXPath = "MapImage.ListFromXML";
+            string sMethodName = "MapImage.ListFromXML";
 
             try 
             {
@@ -168,7 +168,7 @@ namespace Welririx.GIS
             }
             catch (System.Exception p_oException)
             {
-                MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+                MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
             }
 
             return (oItems);

@@ -91,12 +91,12 @@ namespace Welririx.GIS
                 {
                     var parts = LayerType.Split(',');
 
-                    var p_oOverview =
+                    var oOverview =
                         from t in parts
                         where t.Trim().ToLower() == "overview"
                         select t;
                     
-                    if (p_oOverview.Count() > 0 && parts.Count() == 1)
+                    if (oOverview.Count() > 0 && parts.Count() == 1)
                     {
                         return true;
                     }
@@ -155,7 +155,7 @@ namespace Welririx.GIS
         /// <param name="p_sXML">The xml string.</param>
         public void FromXML(string p_sXML)
         {
-            string strXPath = "MapLayer.FromXML";
+            string sMethodName = "MapLayer.FromXML";
 			
             try 
             {
@@ -163,29 +163,29 @@ namespace Welririx.GIS
                 oXDoc.XmlResolver = null;
                 oXDoc.LoadXml(p_sXML);
 			
-                Name = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "name");
-                Dataset = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "dataset");
+                Name = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "name");
+                Dataset = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "dataset");
                 
-                string strReadState = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "state");
+                string strReadState = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "state");
 				State = (MapObjectState) Enum.Parse( typeof(MapObjectState), strReadState, true );
 				
-                string strReadPrevState = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "prevstate");
+                string strReadPrevState = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "prevstate");
 			    PrevState = (MapObjectState) Enum.Parse( typeof(MapObjectState), strReadPrevState, true );
 
-                Active = XmlUtils.ExtractAttributeValueAsBool(oXDoc.DocumentElement, strXPath, null, "active", "1");
+                Active = XmlUtils.ExtractAttributeValueAsBool(oXDoc.DocumentElement, sMethodName, null, "active", "1");
 
-                string strType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "type");
+                string strType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "type");
 				this.Type = (MapLayerType) Enum.Parse( typeof(MapLayerType), strType, true );
-                CommandID = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "commandid");
+                CommandID = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "commandid");
 
-                MinZoom = XmlUtils.ExtractAttributeValueAsInt( oXDoc.DocumentElement, strXPath, null, "minzoom", false, 0 );
-                MaxZoom = XmlUtils.ExtractAttributeValueAsInt( oXDoc.DocumentElement, strXPath, null, "maxzoom", false, 0 );
-                LayerType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "layertype", false, "overlay");
-                Opacity = XmlUtils.ExtractAttributeValueAsDouble( oXDoc.DocumentElement, strXPath, null, "opacity", false, 1.0 );
+                MinZoom = XmlUtils.ExtractAttributeValueAsInt( oXDoc.DocumentElement, sMethodName, null, "minzoom", false, 0 );
+                MaxZoom = XmlUtils.ExtractAttributeValueAsInt( oXDoc.DocumentElement, sMethodName, null, "maxzoom", false, 0 );
+                LayerType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "layertype", false, "overlay");
+                Opacity = XmlUtils.ExtractAttributeValueAsDouble( oXDoc.DocumentElement, sMethodName, null, "opacity", false, 1.0 );
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace Welririx.GIS
 		{
 			string strXML = "";
 
-			string strXPath = "MapLayer.ListToXML";
+			string sMethodName = "MapLayer.ListToXML";
 
 			try 
 			{
@@ -211,7 +211,7 @@ namespace Welririx.GIS
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (strXML);
@@ -224,9 +224,9 @@ namespace Welririx.GIS
 		/// <returns></returns>
 		public static List<MapLayer> ListFromXML(string p_sXML)
 		{
-			List<MapLayer> p_oList = new List<MapLayer>();
+			List<MapLayer> oItems = new List<MapLayer>();
 
-			string strXPath = "MapLayer.ListFromXML";
+			string sMethodName = "MapLayer.ListFromXML";
 
 			try 
 			{
@@ -239,15 +239,15 @@ namespace Welririx.GIS
 				{
 					MapLayer oLayer = new MapLayer();
 					oLayer.FromXML(oNode.OuterXml);
-					p_oList.Add(oLayer);
+					oItems.Add(oLayer);
 				}
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
-			return (p_oList);
+			return (oItems);
 		}
 
         /// <summary>

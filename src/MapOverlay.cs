@@ -48,12 +48,12 @@ namespace Welririx.GIS
 		{
 			string strXML = "";
 
-			string strXPath = "MapOverlay.ToXML";
+			string sMethodName = "MapOverlay.ToXML";
 
 			try 
 			{
-				StringBuilder m_sbXml = new StringBuilder();
-				StringWriter oStringWriter = new StringWriter(m_sbXml);
+				StringBuilder oStringBuilder = new StringBuilder();
+				StringWriter oStringWriter = new StringWriter(oStringBuilder);
 				XmlTextWriter oXMLWriter = new XmlTextWriter(oStringWriter);
 
 				
@@ -67,12 +67,12 @@ namespace Welririx.GIS
 
 				oXMLWriter.WriteEndElement();
 
-				strXML = m_sbXml.ToString();
+				strXML = oStringBuilder.ToString();
 
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (strXML);
@@ -83,7 +83,7 @@ namespace Welririx.GIS
 		/// <param name="p_sXML">The XML string.</param>
 		public void FromXML(string p_sXML)
 		{
-			string strXPath = "MapOverlay.FromXML";
+			string sMethodName = "MapOverlay.FromXML";
 
 			try 
 			{
@@ -91,19 +91,19 @@ namespace Welririx.GIS
 				oXDoc.XmlResolver = null;
 				oXDoc.LoadXml(p_sXML);
 
-				this.Name = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "name", false, "");
+				this.Name = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "name", false, "");
 
-				string sType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, strXPath, null, "type", false, "");
+				string sType = XmlUtils.ExtractAttributeValueAsString(oXDoc.DocumentElement, sMethodName, null, "type", false, "");
 				
 				this.FeatureType = (MapFeatureType) Enum.Parse( typeof(MapFeatureType), sType, true );
 
-				XmlNode oNode = XmlUtils.GetNode(oXDoc.DocumentElement, strXPath, "POINTS", false );
+				XmlNode oNode = XmlUtils.GetNode(oXDoc.DocumentElement, sMethodName, "POINTS", false );
 
 				Points = MapPoint.ListFromXML(oNode.OuterXml);
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace Welririx.GIS
 		{
 			string strXML = "";
 
-			string strXPath = "MapOverlay.ListToXML";
+			string sMethodName = "MapOverlay.ListToXML";
 
 			try 
 			{
@@ -129,7 +129,7 @@ namespace Welririx.GIS
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (strXML);
@@ -144,7 +144,7 @@ namespace Welririx.GIS
 		{
 			List<MapOverlay> oItems = new List<MapOverlay>();
 
-			const string strXPath = "MapOverlay.ListFromXML";
+			const string sMethodName = "MapOverlay.ListFromXML";
 
 			try 
 			{
@@ -162,7 +162,7 @@ namespace Welririx.GIS
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (oItems);

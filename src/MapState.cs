@@ -333,12 +333,12 @@ namespace Welririx.GIS
                 marker.Center = new MapPoint(marker.Center.X, marker.Center.Y);
             }
 
-            GetNonOvarlappingCenter(markers.ToList(), delta);
+            GetNonOverlappingCenter(markers.ToList(), delta);
 
             return Markers;
         }
 
-        private static bool GetNonOvarlappingCenter(IEnumerable<MapMarker> markers, double delta)
+        private static bool GetNonOverlappingCenter(IEnumerable<MapMarker> markers, double delta)
         {
             var firstMarker = markers.FirstOrDefault();
             if (firstMarker == null)

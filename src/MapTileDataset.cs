@@ -40,12 +40,12 @@ namespace Welririx.GIS
         public string ToXML(string p_sEleName)
 		{
 			string strXML = "";
-			string strXPath = "MapTileDataset.ToXML";
+			string sMethodName = "MapTileDataset.ToXML";
 
 			try 
 			{
-				StringBuilder m_sbXml = new StringBuilder();
-				StringWriter oStringWriter = new StringWriter(m_sbXml);
+				StringBuilder oStringBuilder = new StringBuilder();
+				StringWriter oStringWriter = new StringWriter(oStringBuilder);
 				XmlTextWriter oXMLWriter = new XmlTextWriter(oStringWriter);
 				
                 p_sEleName = (p_sEleName == null) ? "DATASET" : p_sEleName;
@@ -61,12 +61,12 @@ namespace Welririx.GIS
 				oXMLWriter.WriteRaw("</IMAGES>");
 
 				oXMLWriter.WriteEndElement();
-				strXML = m_sbXml.ToString();
+				strXML = oStringBuilder.ToString();
 
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (strXML);
@@ -78,7 +78,7 @@ namespace Welririx.GIS
 		/// <param name="p_sXML">The XML string.</param>
 		public void FromXML(string p_sXML)
 		{
-			string strXPath = "MapTileDataset.FromXML";
+			string sMethodName = "MapTileDataset.FromXML";
 
 			try 
 			{
@@ -88,26 +88,26 @@ namespace Welririx.GIS
 				
 				XmlNode oNode = oXDoc.DocumentElement;
 
-				Name = XmlUtils.ExtractAttributeValueAsString(oNode, strXPath, null, "name");
+				Name = XmlUtils.ExtractAttributeValueAsString(oNode, sMethodName, null, "name");
 
-				XmlNodeList oNodes = XmlUtils.GetNodes(oNode, strXPath, "IMAGES/IMG", false);
+				XmlNodeList oNodes = XmlUtils.GetNodes(oNode, sMethodName, "IMAGES/IMG", false);
 				foreach (XmlNode oTileImgNode in oNodes)
 				{
 					MapTileImage oMapTileImage = new MapTileImage();
 
-					oMapTileImage.Path = XmlUtils.ExtractAttributeValueAsString(oTileImgNode, strXPath, null, "path");
+					oMapTileImage.Path = XmlUtils.ExtractAttributeValueAsString(oTileImgNode, sMethodName, null, "path");
 
-					oMapTileImage.Extent.Min.X = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, strXPath, null, "minx");
-					oMapTileImage.Extent.Min.Y = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, strXPath, null, "miny");
-					oMapTileImage.Extent.Max.X = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, strXPath, null, "maxx");
-					oMapTileImage.Extent.Max.Y = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, strXPath, null, "maxy");
+					oMapTileImage.Extent.Min.X = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, sMethodName, null, "minx");
+					oMapTileImage.Extent.Min.Y = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, sMethodName, null, "miny");
+					oMapTileImage.Extent.Max.X = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, sMethodName, null, "maxx");
+					oMapTileImage.Extent.Max.Y = XmlUtils.ExtractAttributeValueAsDouble(oTileImgNode, sMethodName, null, "maxy");
 
 					TileImages.Add(oMapTileImage);
 				}
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace Welririx.GIS
 		{
 			string strXML = "";
 
-			string strXPath = "MapTileDataset.ListToXML";
+			string sMethodName = "MapTileDataset.ListToXML";
 
 			try 
 			{
@@ -133,7 +133,7 @@ namespace Welririx.GIS
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (strXML);
@@ -148,7 +148,7 @@ namespace Welririx.GIS
 		{
 			List<MapTileDataset> oItems = new List<MapTileDataset>();
 
-			const string strXPath = "MapTileDataset.ListFromXML";
+			const string sMethodName = "MapTileDataset.ListFromXML";
 
 			try 
 			{
@@ -166,7 +166,7 @@ namespace Welririx.GIS
 			}
 			catch (System.Exception p_oException)
 			{
-				MapUtils.ThrowException("Exception in " + strXPath, p_oException);
+				MapUtils.ThrowException("Exception in " + sMethodName, p_oException);
 			}
 
 			return (oItems);

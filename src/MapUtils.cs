@@ -391,7 +391,7 @@ namespace Welririx.GIS
             int iEmptyImageSize = 0;
             try
 			{
-				int iAvearge = 0;
+				int iEmptyImageCount = 0;
 				string[] files = Directory.GetFiles(p_sDirectory, "*", SearchOption.AllDirectories);
 				foreach (string sPath in files)
 				{
@@ -402,14 +402,14 @@ namespace Welririx.GIS
 					if (lngLength < iEmptyImageSize)
 					{
 						iEmptyImageSize = (int)lngLength;
-						iAvearge = 1;
+						iEmptyImageCount = 1;
 					}
 					else if (lngLength == iEmptyImageSize)
 					{
-						iAvearge = iAvearge + 1;
+						iEmptyImageCount = iEmptyImageCount + 1;
 					}
 				}
-				if (iAvearge < 20)
+				if (iEmptyImageCount < 20)
 				{
 					iEmptyImageSize = 0;
 				}

@@ -69,24 +69,24 @@ namespace Welririx.GIS
 				{
 					if (item.DataInconsistencyType == DataInconsistencyType.AttributeDifference)
 					{
-						string otype ="";
-						string okey ="";
-						string times = "";
-						string timed = "";
+						string otherType ="";
+						string otherKey ="";
+						string thisType = "";
+						string thisKey = "";
 						foreach (var field in item.Fields.Fields)
 						{
 							if (field != null)
 							{
 								if (string.Compare(field.n,"COMPKEY",true) == 0 || string.Compare(field.n,"ADDRKEY",true) == 0)
 								{
-									okey = field.v.Trim();
+									otherKey = field.v.Trim();
 								}
 							}
 							if (field != null && string.Compare(field.n,"COMPTYPE",true) == 0)
 							{
-								otype = field.v.Trim();
+								otherType = field.v.Trim();
 							}
-							if (okey != "" && otype != "")
+							if (otherKey != "" && otherType != "")
 								break;
 						}
 						foreach (var field in this.Fields.Fields)
@@ -95,17 +95,17 @@ namespace Welririx.GIS
 							{
 								if (string.Compare(field.n,"COMPKEY",true) == 0 || string.Compare(field.n,"ADDRKEY",true) == 0)
 								{
-									timed = field.v.Trim();
+									thisKey = field.v.Trim();
 								}
 							}
 							if (field != null && string.Compare(field.n,"COMPTYPE",true) == 0)
 							{
-								times = field.v.Trim();
+								thisType = field.v.Trim();
 							}
-							if (timed != "" && times != "")
+							if (thisKey != "" && thisType != "")
 								break;
 						}
-						return (otype == times && okey == timed);
+						return (otherType == thisType && otherKey == thisKey);
 					}
 					foreach (var field in item.Fields.Fields)
 					{
