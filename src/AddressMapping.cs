@@ -284,7 +284,7 @@ namespace Welririx.GIS
                     ia = Welririx.Core.ServerApplication.NewComponent<Welririx.Property.IUSAddress>();
                     break;
             }
-            Welririx.Core.Data.SchemaTable st = (Welririx.Core.Data.SchemaTable)((Welririx.Core.Business.IComponent)ia).GetTheSchemaTable();
+            Welririx.Core.Data.SchemaTable st = ((Welririx.Core.Business.IComponent)ia).GetTheSchemaTable();
             Welririx.Core.Data.SchemaColumn sc = st.Columns.GetByCommonId(this.GetWelririxCommonID());
             if (sc == null) return string.Empty;
             return sc.Name;

@@ -135,7 +135,7 @@ namespace Welririx.GIS
 				if (File.Exists(AssociationSettingsConfigFile) == false)
 					Save();
 
-				AssociationSetting assSettings = (AssociationSetting)SerializationUtility.Deserialize<AssociationSetting>(AssociationSettingsConfigFile);
+				AssociationSetting assSettings = SerializationUtility.Deserialize<AssociationSetting>(AssociationSettingsConfigFile);
 				foreach (AssociationSetting item in assSettings.AssociationSettings)
 				{
 					AssociationSettings.Add(item);

@@ -379,7 +379,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
             }
 
             ++this.m_index;
-            return (this.m_index < this.m_collection.Count) ? true : false;
+            return this.m_index < this.m_collection.Count;
         }
         
         // IEnumerator
@@ -650,7 +650,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
                 this.rwLock.AcquireReaderLock(timeout);
                 try
                 {
-                    return (FieldMapping)this.collection[i];
+                    return this.collection[i];
                 }
                 finally
                 {

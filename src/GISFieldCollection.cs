@@ -484,7 +484,7 @@ namespace Welririx.GIS
 		/// <param name="i">Index of object to get or set.</param>
 		object IList.this[int i] 
 		{
-			get { return (GISField)this[i]; }
+			get { return this[i]; }
 			set { this[i] = (GISField)value; }
 		} 
 

@@ -180,7 +180,7 @@ namespace Welririx.GIS
                                 // E.g. OWNER.FIRSTNAME, where OWNER is the Welririx column name and FIRSTNAME is Welririx Moniker's Column Name. Legacy is supported   
                                 if (field.Name.Contains("."))
                                 {
-                                    string[] tokens = field.Name.Split(Convert.ToChar("."));
+                                    string[] tokens = field.Name.Split('.');
                                     columnName = tokens[0];
                                     foreignKeyColumnName = tokens[1];
                                 }
@@ -485,7 +485,7 @@ namespace Welririx.GIS
 				result += addComp.LoadByKey();
 			}
 			else
-				addComp = (IComponent)oComp;
+				addComp = oComp;
 
 
 			if (this.AgencyComponents.Count == 0)

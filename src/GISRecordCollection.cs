@@ -399,7 +399,7 @@ namespace Welririx.GIS
                         throw new System.InvalidOperationException("Collection was modified; enumeration operation may not execute.");
 
                     ++m_index;
-                    return (m_index < m_collection.Count) ? true : false;
+                    return m_index < m_collection.Count;
                 }
 
                 public void Reset()

@@ -17,14 +17,14 @@ namespace Welririx.GIS
 		{
 			string sMessage = string.Format("Error in {0}. {1}",p_sMethod,p_sMessage);
 			Trace.WriteLine(sMessage);
-			return new MapResult(200,MapResultSeverity.Error,sMessage);
+			return new MapResult(MapResultCodes.Exception,MapResultSeverity.Error,sMessage);
 		}
 
 		public static MapResult GetErrorResult(string p_sMethod, Exception ex)
 		{
 			string sMessage = MapUtils.GetExceptionString("Error ",p_sMethod,ex);
 			Trace.WriteLine(sMessage);
-			return new MapResult(200, MapResultSeverity.Error, sMessage);
+			return new MapResult(MapResultCodes.Exception, MapResultSeverity.Error, sMessage);
 		}
 
         public static bool ListContains(string p_sList,string p_sItem)
@@ -244,8 +244,7 @@ namespace Welririx.GIS
 			MapOverlay oOverlay = new MapOverlay();
 			oOverlay.FeatureType = MapFeatureType.area;
 
-			double dblPi = Math.PI;
-			double dblDegreeToRadian = dblPi / 180;
+			double dblDegreeToRadian = Math.PI / 180;
 			List<MapPoint> oPoints = new List<MapPoint>();
 
 			for (int index = 0; index < 360; index++)
@@ -432,8 +431,7 @@ namespace Welririx.GIS
 			String[] locpropnames = gisComp.LocatingProperties;
 			if (locpropnames == null)
 			{
-				String[] temp = { "__this__" };
-				locpropnames = temp;
+				locpropnames = new String[] { "__this__" };
 			}
 			else if ((locpropnames.Count() == 1 )
 				&& locpropnames[0] != "__this__")
