@@ -10,7 +10,7 @@ using Welririx.Property;
 namespace Welririx.GIS
 {
 	/// <summary>
-	/// A single data record of MOGISField.
+	/// A single data record of GISFields.
 	/// </summary>
 	[Serializable]
 	public class GISRecord
@@ -116,7 +116,7 @@ namespace Welririx.GIS
 		}
 
 		/// <summary>
-		/// Set MOGISRecord properties to initially empty value.
+		/// Set GISRecord properties to initially empty value.
 		/// </summary>
 		public GISRecord()
 		{
@@ -174,7 +174,7 @@ namespace Welririx.GIS
 
                             if (tempUpdater != null && tempUpdater.IsLoaded)
                             {
-                                // Split fieldName into forieng keyname and ghn column name by dot.
+                                // Split fieldName into the Welririx column name and the foreign key column name by dot.
                                 string columnName = field.Name;
                                 string foreignKeyColumnName = "";
                                 // E.g. OWNER.FIRSTNAME, where OWNER is the Welririx column name and FIRSTNAME is Welririx Moniker's Column Name. Legacy is supported   

@@ -68,7 +68,7 @@ namespace Welririx.GIS
         /// <exception cref="System.Exception"></exception>
         public static System.Xml.XmlDocument LoadXMLDomFromFile(string FullFilePath)
         {
-            //create a XmlDocument and empty_return it
+            //create a XmlDocument and return it
             XmlDocument xmlDoc = null;
 
             //load it into a stream manually, rather than
@@ -286,7 +286,7 @@ namespace Welririx.GIS
         /// </exception>
         public static XmlNode GetNode(XmlNode ParentNode, string Source, string XPath, bool MissingIsError)
         {
-            //start empty_returning a null XmlNode object
+            //start returning a null XmlNode object
             XmlNode Node = null;
 
             //YES, The parent node is OK
@@ -350,7 +350,7 @@ namespace Welririx.GIS
         /// </exception>
         public static XmlNodeList GetNodes(XmlNode ParentNode, string Source, string XPath, bool MissingIsError)
         {
-            //start empty_returning a null XmlNodeList object
+            //start returning a null XmlNodeList object
             XmlNodeList Node = null;
 
             //YES, The parent node is OK
@@ -621,7 +621,7 @@ namespace Welririx.GIS
         /// <param name="IgnoreCase">Should the List delims be ignored</param>
         /// <param name="ListDel">Char used to delimit items in the List</param>
         /// <param name="MissingNotError">Is Missing not an Error</param>
-        /// <param name="NDFValue">Non Def Factor</param>
+        /// <param name="NDFValue">default value</param>
         /// <returns>String value of extracted attribute</returns> <exception cref="System.Exception"> May throw ResultCodes.XmlErrorNodeAttributeMissing, ResultCodes.BadXPath, ResultCodes.XmlErrorNodeAttributeHasInvalidValue, ResultCodes.NullParent. </exception>
         public static string ExtractAttributeValueAsStringFromList(XmlNode ParentNode,
             string Source, string XPath, string Attribute, string ValidList, char ListDel, bool IgnoreCase, bool MissingNotError, string NDFValue)
