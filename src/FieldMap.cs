@@ -290,15 +290,15 @@ namespace Welririx.GIS
                     }
                     else
                     {
-                        Catalog[] _Catalog = new Catalog[catalogs.Length + 1];
+                        Catalog[] newCatalogs = new Catalog[catalogs.Length + 1];
                         for (int i = 0; i < catalogs.Length; i++)
                         {
-                            _Catalog[i] = catalogs[i].Clone();
+                            newCatalogs[i] = catalogs[i].Clone();
                         }
-                        _Catalog[catalogs.Length] = newCatalog;
+                        newCatalogs[catalogs.Length] = newCatalog;
 
                         _catalognames.Add(newCatalog.name, newCatalog);
-                        catalogs = _Catalog;
+                        catalogs = newCatalogs;
                     }
                 }
                 else
