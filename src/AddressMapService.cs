@@ -29,7 +29,9 @@ namespace Welririx.GIS
 				AddressMapService.SaveAddressMap(am);
 			}
 
-			am = SerializationUtility.Deserialize<AddressMap>(aspFile);
+			AddressMap savedMap = SerializationUtility.Deserialize<AddressMap>(aspFile);
+			if (savedMap.LastKnownCulture == Thread.CurrentThread.CurrentCulture.Name)
+				am = savedMap;
             am.LastKnownCulture = Thread.CurrentThread.CurrentCulture.Name;
 			return am;
 		}

@@ -277,7 +277,7 @@ namespace Welririx.GIS
 		public virtual bool Contains(AssociationSetting item)
 		{
 			for (int i = 0; i != m_count; ++i)
-				if (m_array[i].Equals(item))
+				if (object.Equals(m_array[i], item))
 					return (true);
 			return (false);
 		}
@@ -294,7 +294,7 @@ namespace Welririx.GIS
 		public virtual int IndexOf(AssociationSetting item)
 		{
 			for (int i = 0; i != m_count; ++i)
-				if (m_array[i].Equals(item))
+				if (object.Equals(m_array[i], item))
 					return (i);
 			return (-1);
 		}

@@ -136,6 +136,7 @@ namespace Welririx.GIS
 					Save();
 
 				AssociationSetting assSettings = SerializationUtility.Deserialize<AssociationSetting>(AssociationSettingsConfigFile);
+				AssociationSettings.Clear();
 				foreach (AssociationSetting item in assSettings.AssociationSettings)
 				{
 					AssociationSettings.Add(item);
@@ -234,6 +235,7 @@ namespace Welririx.GIS
 			AssetType = (int)info.GetValue("AssetType", typeof(int));
 			FeatureClassName = (string)info.GetValue("FeatureClassName", typeof(string));
 			UOM = (string)info.GetValue("UOM", typeof(string));
+			UseOffsetSettings = (bool)info.GetValue("UseOffsetSettings", typeof(bool));
 			UseAscendingMValue = (bool)info.GetValue("UseAscendingMValue", typeof(bool));
 			RightOffsetPositive = (bool)info.GetValue("RightOffsetPositive", typeof(bool));
 
@@ -248,6 +250,7 @@ namespace Welririx.GIS
 			info.AddValue("AssetType", AssetType);
 			info.AddValue("FeatureClassName", FeatureClassName);
 			info.AddValue("UOM", UOM);
+			info.AddValue("UseOffsetSettings", UseOffsetSettings);
 			info.AddValue("UseAscendingMValue", UseAscendingMValue);
 			info.AddValue("RightOffsetPositive", RightOffsetPositive);
 			info.AddValue("AssocSettings", AssociationSettings);

@@ -327,7 +327,7 @@ namespace Welririx.GIS
         public Tables GetMapping(string catalogname, string strFeatureClass, int comptype)
         {
             Tables tables = null;
-            for (int i = 0; i < catalogs.Length; i++)
+            for (int i = 0; catalogs != null && i < catalogs.Length; i++)
             {
                 if (catalogname == catalogs[i].name)
                 {
@@ -350,7 +350,7 @@ namespace Welririx.GIS
         public bool FindCatalog(string strCatalogname)
         {
             bool found = false;
-            for (int i = 0; i < catalogs.Length; i++)
+            for (int i = 0; catalogs != null && i < catalogs.Length; i++)
             {
                 if (catalogs[i].name == strCatalogname)
                 {

@@ -232,7 +232,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
     {
         for (int i = 0; i != this.m_count; ++i)
         {
-            if (this.m_array[i].Equals(item))
+            if (object.Equals(this.m_array[i], item))
             {
                 return true;
             }
@@ -252,7 +252,7 @@ public class FieldMappingCollection : System.Collections.IList, ICloneable
     {
         for (int i = 0; i != this.m_count; ++i)
         {
-            if (this.m_array[i].Equals(item))
+            if (object.Equals(this.m_array[i], item))
             {
                 return i;
             }

@@ -112,7 +112,7 @@ namespace Welririx.GIS
         {
             this.Init();
             this.Name = name;
-            this.Type = 8;
+            this.Type = GISFieldType.Int32;
             this.Value = value;
         }
         #endregion

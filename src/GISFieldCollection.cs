@@ -255,7 +255,7 @@ namespace Welririx.GIS
 		{
 			for (int i=0; i != m_count; ++i)
 			{
-				if (m_array[i].Equals(item))
+				if (object.Equals(m_array[i], item))
 				{
 					return true;
 				}
@@ -272,7 +272,7 @@ namespace Welririx.GIS
 		{
 			for (int i=0; i != m_count; ++i)
 			{
-				if (m_array[i].Equals(item))
+				if (object.Equals(m_array[i], item))
 				{
 					return i;
 				}

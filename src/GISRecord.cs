@@ -518,7 +518,8 @@ namespace Welririx.GIS
 						    result += new Result(-1, ResultSeverity.Error, "Could not find or add defined agency object: " + field.AgencyMoniker);
 						}
 
-						AgencyComponents.Add(agencyComponent);
+						if (agencyComponent != null)
+							AgencyComponents.Add(agencyComponent);
 						agencyMonikers.Add(field.AgencyMoniker);
 					}
 				}
@@ -564,7 +565,7 @@ namespace Welririx.GIS
                         case DbType.Int32: return Convert.ChangeType(value, typeof(Int32));
                         case DbType.Int64: return Convert.ChangeType(value, typeof(Int64));
                         case DbType.Object: return value; //no change
-                        case DbType.SByte: return Convert.ChangeType(value, typeof(byte));
+                        case DbType.SByte: return Convert.ChangeType(value, typeof(sbyte));
                         case DbType.Single: return Convert.ToSingle(value.ToString());
                         case DbType.String: return Convert.ChangeType(value, typeof(string));
                         case DbType.StringFixedLength: return Convert.ChangeType(value, typeof(string));

@@ -220,7 +220,7 @@ namespace Welririx.GIS
 			public virtual bool Contains(GISRecord item)
 			{
 				for (int i=0; i != m_count; ++i)
-					if (m_array[i].Equals(item))
+					if (object.Equals(m_array[i], item))
 						return true;
 				return false;
 			}
@@ -234,7 +234,7 @@ namespace Welririx.GIS
 			{
 				for (int i=0; i != m_count; ++i)
 					// Use Object.Equals, NOT Item.Equals!
-					if (m_array[i].Equals(item))
+					if (object.Equals(m_array[i], item))
 						return i;
 				return -1;
 			}

@@ -110,7 +110,7 @@ namespace Welririx.GIS
 				this.QueryMoniker = Welririx.GIS.XmlUtils.ExtractAttributeValueAsString(xnCurrent, sMethodName, null, "querymoniker", false, "");
 				this.PopupMessage = Welririx.GIS.XmlUtils.ExtractAttributeValueAsString(xnCurrent, sMethodName, null, "popupmessage", false, "");
 				this.CloseMap = Welririx.GIS.XmlUtils.ExtractAttributeValueAsBool(xnCurrent, sMethodName, null, "closemap", "1");
-				this.MinimumFeatureCount = Welririx.GIS.XmlUtils.ExtractAttributeValueAsInt(xnCurrent, sMethodName, null, "minimumfeaturecount", false, 2);
+				this.MinimumFeatureCount = Welririx.GIS.XmlUtils.ExtractAttributeValueAsInt(xnCurrent, sMethodName, null, "minimumfeaturecount", false, 0);
 
 				XmlNodeList xList = xmlDoc.DocumentElement.SelectNodes("FILTERS/FILTER ");
 				if (xList != null && xList.Count > 0)

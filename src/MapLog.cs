@@ -65,12 +65,12 @@ namespace Welririx.GIS
 					{
 						if(p_eLevel>= LogLevel )
 						{
-							string sFile = string.Format(LogDir + "MapLog-{0}{1}{2}.txt", DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day);
+							string sFile = string.Format("{0}MapLog-{1}{2:00}{3:00}.txt", LogDir, DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day);
 							File.AppendAllText(sFile,DateTime.Now.ToShortTimeString() + "\t" + p_sContent);
 							File.AppendAllText(sFile,Environment.NewLine);
 						}
 					}
-					else
+					else if(p_eLevel>= LogLevel )
 					{
 						EventLogEntryType eType = EventLogEntryType.Information;
 						if (p_eLevel == MapLogLevel.Error)

@@ -295,8 +295,8 @@ namespace Welririx.GIS
 			{
 				int iTileRowsColsInDirectory =  256;
 
-				int iID = (int)(Math.Pow(2, p_iZoomLevel)*p_iRow+p_iCol);
-				int iDivid = iID / iTileRowsColsInDirectory;
+				long iID = (long)(Math.Pow(2, p_iZoomLevel)*p_iRow+p_iCol);
+				long iDivid = iID / iTileRowsColsInDirectory;
 
                 sTilePath = string.Format("{0}\\{1}\\{2}\\{3}\\", p_sTileCacheDirectory, EscapeDatasetName(p_sDataset), p_iZoomLevel, iDivid);
             }

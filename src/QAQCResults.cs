@@ -67,7 +67,7 @@ namespace Welririx.GIS
 				QAQCRecord item = (QAQCRecord)other;
 				if (item.Layername == this.Layername)
 				{
-					if (item.DataInconsistencyType == DataInconsistencyType.AttributeDifference)
+					if (item.DataInconsistencyType == DataInconsistencyType.AttributeDifference || this.DataInconsistencyType == DataInconsistencyType.AttributeDifference)
 					{
 						string otherType ="";
 						string otherKey ="";
@@ -128,7 +128,7 @@ namespace Welririx.GIS
 
 		public override int GetHashCode()
 		{
-			// Equals picks the keys by the other record's type, so the layer is all that equal records are sure to share
+			// Equals picks the keys by the records' types, so the layer is all that equal records are sure to share
 			string strHash = Layername ?? "";
 			return strHash.GetHashCode();
 		}

@@ -48,7 +48,8 @@ namespace Welririx.GIS
                 test = descendents[i];
 
                 // could validate that XmlType = subNodePath ... don't know what would make this better though...
-                if (test.Attributes.GetNamedItem(attNameToMatch).Value == attValue)
+                System.Xml.XmlNode attribute = test.Attributes.GetNamedItem(attNameToMatch);
+                if (attribute != null && attribute.Value == attValue)
                 {
 
                     found = true;
@@ -108,11 +109,13 @@ namespace Welririx.GIS
                         FullFilePath + " ." +
                         e.Message, e);
                 }
-
-                //clean up file
-                if (fs != null)
+                finally
                 {
-                    fs.Close();
+                    //clean up file
+                    if (fs != null)
+                    {
+                        fs.Close();
+                    }
                 }
             }
             else
@@ -636,13 +639,7 @@ namespace Welririx.GIS
                 foreach (string SLItem in listItems)
                 {
                     String slValue = SLItem;
-                    if (IgnoreCase)
-                    {
-                        Value2 = Value2.ToUpper();
-                        slValue = slValue.ToUpper();
-                    }
-
-                    if (Value2 == slValue)
+                    if (string.Compare(Value2, slValue, IgnoreCase) == 0)
                     {
                         Value = Value2;
                         Found = true;

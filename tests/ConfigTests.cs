@@ -25,6 +25,8 @@ namespace Welririx.GIS.Tests
 			Assert.True(oMap.Init(out bExist).IsSuccess);
 			Assert.False(bExist);
 			Assert.True(File.Exists(Path.Combine(AppFolder, "config", "GIS", "fieldmap.xml")));
+			Assert.Null(oMap.GetMapping("Water", "wMain", 21));
+			Assert.False(oMap.FindCatalog("Water"));
 			Assert.True(oMap.Save(NewCatalog("Water", "wMain", 21, "COMPWMN")).IsSuccess);
 			Assert.True(oMap.Save(NewCatalog("Sewer", "sMain", 31, "COMPSMN")).IsSuccess);
 			Assert.True(oMap.Save(oMap.GetCatalog("Water")).IsSuccess);
@@ -68,6 +70,7 @@ namespace Welririx.GIS.Tests
 
 			AssociationSetting oRead = new AssociationSetting();
 			Assert.True(oRead.Load().IsSuccess);
+			Assert.True(oRead.Load().IsSuccess);
 			Assert.Equal(2, oRead.GetAssociationSettingsCount());
 			AssociationSetting oMain = oRead.GetAssociationSetting(0);
 			Assert.Equal(new object[] { 21, "wMain", "Feet", true, true }, new object[] { oMain.AssetType, oMain.FeatureClassName, oMain.UOM, oMain.UseOffsetSettings, oMain.UseAscendingMValue });
@@ -79,6 +82,7 @@ namespace Welririx.GIS.Tests
 			oStream.Position = 0;
 			AssociationSetting oCopy = (AssociationSetting)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(oStream);
 			Assert.Equal("Roads", oCopy.GetAssociationSetting(1).FeatureClassName);
+			Assert.True(oCopy.GetAssociationSetting(0).UseOffsetSettings);
 			oRead.ClearAssociationSettings();
 			Assert.Equal(0, oRead.GetAssociationSettingsCount());
 		}
@@ -115,6 +119,8 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("en-GB", oGB.LastKnownCulture);
 			Assert.True(oGB.CompassDirection.RequireAddress && oGB.HighStreetNumber.RequireBlock);
 			Assert.Equal(new[] { "STNAME", "STNOHI", "ST2NAME", "ST3NAME" }, oGB.GetRequired("B").Select(m => m.GetMirrorDBColumn()));
+			SetCulture("en-US");
+			Assert.Equal(new[] { "ADDRTYPE" }, AddressMapService.LoadAddressMap().GetAllMappedFields().Select(m => m.GetMirrorDBColumn()));
 		}
 
 		[Fact]

@@ -120,6 +120,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("2-3.png", MapUtils.GetTileImageName(2, 3, "png"));
 			Assert.Equal(sCache + "\\ds_1\\4\\1\\", MapUtils.GetTileImageDirectory(sCache, "ds:1", 4, 16, 0));
 			Assert.Equal(sCache + "\\ds_1\\4\\0\\", MapUtils.GetTileImageDirectory(sCache, "ds:1", 4, 15, 15));
+			Assert.Equal(sCache + "\\ds\\16\\10240000\\", MapUtils.GetTileImageDirectory(sCache, "ds", 16, 40000, 0));
 			Assert.Equal(Path.Combine(sCache, "ds_1", "4"), MapUtils.GetTileImageDirectory(sCache, "ds:1", 4));
 			Assert.Equal(Path.Combine(sCache + "\\ds\\1\\0\\", "0-1.gif"), MapUtils.GetTileImagePath(sCache, "ds", 1, 0, 1, "gif"));
 

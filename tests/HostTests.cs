@@ -109,6 +109,11 @@ namespace Welririx.GIS.Tests
 			Assert.True(oSecond.UpdateComponent(oRead).IsSuccess);
 			Assert.Equal("", Load(Hydrant, 1).GetDataValue("CONDITION"));
 			Assert.Equal(new object[] { 1, "1750" }, new[] { oExtra.GetTheSchemaTable().Rows.Single()["COMPKEY"], oExtra.GetTheSchemaTable().Rows.Single()["FLOWRATE"] });
+
+			GISRecord oThird = new GISRecord();
+			oThird.FieldCol.Add(new GISField("OWNER", 5) { SyncDirection = SyncDirectionType.ApplyAndSync });
+			Assert.True(oThird.UpdateComponent(Load(Hydrant, 1)).IsSuccess);
+			Assert.Equal("Smith", ((IComponentCode)Load(Hydrant, 1).GetProperty("Owner")).Code);
 		}
 
 		[Fact]
@@ -131,7 +136,9 @@ namespace Welririx.GIS.Tests
 
 			GISRecord oAgency = new GISRecord();
 			oAgency.FieldCol.Add(Field("FLOWRATE", "1", 8, "Welririx.AssetManagement.Water.Unregistered"));
-			Assert.False(oAgency.UpdateComponent(Load(Hydrant, 1)).IsSuccess);
+			oResult = oAgency.UpdateComponent(Load(Hydrant, 1));
+			Assert.False(oResult.IsSuccess);
+			Assert.Contains("Could not find or add defined agency object: Welririx.AssetManagement.Water.Unregistered", oResult.ToString());
 
 			const string sBroken = "Welririx.AssetManagement.Water.BrokenExtra";
 			ServerApplication.RegisterTable(new SchemaTable("BROKEXT", sBroken, "BrokenExtra", new[] { new SchemaColumn("EXTKEY", "ExtKey", DbType.Int32), new SchemaColumn("FLOWRATE", "FlowRate", DbType.String) },

@@ -30,6 +30,8 @@ namespace Welririx.GIS.Tests
 				new object[] { oReadCommand.ID, oReadCommand.Type, oReadCommand.Text, oReadCommand.State, oReadCommand.QueryMoniker, oReadCommand.CloseMap, oReadCommand.MinimumFeatureCount });
 			Assert.Equal(new[] { "\"A\"", "X < 2" }, oReadCommand.Filters.Select(f => f.Value));
 			Assert.Equal(MapFilterType.compproperty, oReadCommand.Filters[0].FilterType);
+			oReadCommand.FromXML("<COMMAND id=\"z\" type=\"action\" state=\"on\"/>");
+			Assert.Equal(0, oReadCommand.MinimumFeatureCount);
 
 			MapImage oImage = new MapImage { File = "i.png", Width = 16, Height = 8, Label = "<Hydrant & Valve>" };
 			MapImage oReadImage = MapImage.ListFromXML(MapImage.ListToXML(new List<MapImage> { oImage, new MapImage(MapImageType.file) }))[0];

@@ -80,6 +80,10 @@ namespace Welririx.GIS.Tests
 			Assert.Throws<ArgumentNullException>(() => readOnly(null));
 			Assert.Same(item, ((T)((ICloneable)oSync).Clone())[0]);
 			Assert.Same(item, ((T)Activator.CreateInstance(typeof(T), oReadOnly))[0]);
+			list.Insert(0, null);
+			Assert.True(list.Contains(item) && list.IndexOf(item) == 1);
+			list.Remove(item);
+			Assert.Null(list[0]);
 		}
 
 		private static readonly ManualResetEventSlim s_oEntered = new ManualResetEventSlim(), s_oRelease = new ManualResetEventSlim();
@@ -125,6 +129,8 @@ namespace Welririx.GIS.Tests
 			Assert.True(oA.Equals(oB));
 			Assert.False(oA.Equals(Record("Mains", DataInconsistencyType.AttributeDifference, "COMPTYPE", "21", "ADDRKEY", "8")));
 			Assert.False(oA.Equals(Record("Valves", DataInconsistencyType.AttributeDifference, "COMPTYPE", "21", "COMPKEY", "7")));
+			QAQCRecord oChanged = Record("Mains", DataInconsistencyType.ChangedKeys, "COMPTYPE", "21", "COMPKEY", "7", "FEATUREID", "f1");
+			Assert.True(oChanged.Equals(oA) && oA.Equals(oChanged));
 
 			QAQCRecord oC = Record("Mains", DataInconsistencyType.GISOrphans, "FEATUREID", "abc", "X", "1");
 			Assert.True(oC.Equals(Record("Mains", DataInconsistencyType.ChangedKeys, "FeatureId", " ABC")));

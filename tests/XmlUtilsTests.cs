@@ -22,6 +22,7 @@ namespace Welririx.GIS.Tests
 			File.WriteAllText(sFile, "<CONFIG>");
 			Assert.Contains("Parse error loading config", Assert.ThrowsAny<Exception>(() => XmlUtils.LoadXMLFromFile(sFile, "config")).Message);
 			Assert.Contains("Failed to parse xml", Assert.ThrowsAny<Exception>(() => XmlUtils.LoadXMLDomFromFile(sFile)).Message);
+			new FileStream(sFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 			File.Delete(sFile);
 			Assert.Equal("Failed to load config from " + sFile, Assert.ThrowsAny<Exception>(() => XmlUtils.LoadXMLFromFile(sFile, "config")).Message);
 			Assert.Throws<Exception>(() => XmlUtils.LoadXMLDomFromFile(sFile));
@@ -51,7 +52,7 @@ namespace Welririx.GIS.Tests
 			Assert.Equal("LAYER/FIELD @missing attribute not found in test", Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsString(oRoot.FirstChild.FirstChild, "test", null, "missing")).Message);
 			Assert.Equal("def", XmlUtils.ExtractAttributeValueAsString(oRoot, "test", "NONE", "name", false, "def"));
 
-			Assert.Equal("LINE", XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER", "kind", "Point,Line", ',', true));
+			Assert.Equal("Line", XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER", "kind", "POINT,LINE", ',', true));
 			Assert.Contains("has invalid value (\"Line\")", Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER", "kind", "Point|Area", '|', false)).Message);
 			Assert.Null(XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false, true, null));
 			Assert.Throws<Exception>(() => XmlUtils.ExtractAttributeValueAsStringFromList(oRoot, "test", "LAYER[2]", "kind", "Point", ',', false, false, null));
@@ -59,6 +60,7 @@ namespace Welririx.GIS.Tests
 
 			Assert.Equal("b", XmlUtils.FindSubNode(oRoot.FirstChild, "FIELD", "id", "b").Attributes["id"].Value);
 			Assert.Null(XmlUtils.FindSubNode(oRoot.FirstChild, "FIELD", "id", "c"));
+			Assert.Null(XmlUtils.FindSubNode(oRoot, "LAYER", "kind", "Area"));
 			Assert.Equal("LAYER/FIELD", XmlUtils.GetXPathForNode(oRoot.FirstChild.LastChild));
 
 			const string sText = "a < b & \"c\" > 'd'\n\r\n&lt;";
