@@ -638,8 +638,7 @@ namespace Welririx.GIS
                 bool Found = false;
                 foreach (string SLItem in listItems)
                 {
-                    String slValue = SLItem;
-                    if (string.Compare(Value2, slValue, IgnoreCase) == 0)
+                    if (string.Compare(Value2, SLItem, IgnoreCase) == 0)
                     {
                         Value = Value2;
                         Found = true;
