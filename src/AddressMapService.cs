@@ -32,7 +32,6 @@ namespace Welririx.GIS
 			AddressMap savedMap = SerializationUtility.Deserialize<AddressMap>(aspFile);
 			if (savedMap.LastKnownCulture == Thread.CurrentThread.CurrentCulture.Name)
 				am = savedMap;
-            am.LastKnownCulture = Thread.CurrentThread.CurrentCulture.Name;
 			return am;
 		}
 
